@@ -138,6 +138,7 @@ namespace com.torrimex.rte
             Manager.Environment = _environment;
             Manager.EventsManager = new EventsManager();
             Manager.MGDataTable = (IMGDataTable)TasksManager;
+            Manager.FlowMonitor = new FlowMonitorQueue();
 
             if (Manager.UtilImeJpn != null)
             {

@@ -59,7 +59,7 @@ namespace com.torrimex.rte.com.torrimex.rte.dotnet {
 
             try {
                 SharedTypes_Managed.ManagedExpVal[] managedExpVals = new SharedTypes_Managed.ManagedExpVal[expValsCount];
-                MarshalUtils.UnMarshalToArray<SharedTypes_Managed.ManagedExpVal>(expValsPtr, managedExpVals);
+                MarshalUtils.UnMarshalToArray(expValsPtr, managedExpVals);
 
                 assemblyHashCode = ReflectionServices.GetHashCode(assemblyName);
                 memberInfo = ReflectionServices.GetMemeberInfo(ReflectionServices.GetType(assemblyHashCode, "Snippet"), methodName, true);

@@ -78,7 +78,7 @@ namespace com.torrimex.rte.gateway {
         public String InvokeXMLRequest(Object wcfClientProxy, String methodName, String xmlRequest) {
             System.Reflection.MethodInfo methodInfo = null;
             try {
-                methodInfo = ReflectionServices.GetMethodInfo(ReflectionServices.GetType(wcfClientProxy),
+                methodInfo = (System.Reflection.MethodInfo)ReflectionServices.GetMethodInfo(ReflectionServices.GetType(wcfClientProxy),
                        methodName, new Type[] { typeof(String) }, false);
             } catch {
                 throw new Exception("Method <" + methodName + "> not found in " + wcfClientProxy);

@@ -23,11 +23,11 @@ namespace com.torrimex.rte.util
 
                 if (typeCode == TypeCode.Object)
                 { // custom object
-                    Marshal.StructureToPtr(array.GetValue(i), new IntPtr(rRoot.ToInt32() + ((i * lTypeSize))), true);
+                    Marshal.StructureToPtr(array.GetValue(i), new IntPtr(rRoot.ToInt64() + ((i * lTypeSize))), true);
                 }
                 else if (typeCode == TypeCode.Int32)
                 {
-                    Marshal.WriteInt32(new IntPtr(rRoot.ToInt32() + ((i * lTypeSize))), (Int32)array.GetValue(i));
+                    Marshal.WriteInt32(new IntPtr(rRoot.ToInt64() + ((i * lTypeSize))), (Int32)array.GetValue(i));
                 }
             }
 
@@ -48,7 +48,7 @@ namespace com.torrimex.rte.util
                 switch (typeCode)
                 {
                     case TypeCode.Object:
-                        array.SetValue(Marshal.PtrToStructure(new IntPtr((rRoot.ToInt32() + (i * lTypeSize))), typeT), i);
+                        array.SetValue(Marshal.PtrToStructure(new IntPtr((rRoot.ToInt64() + (i * lTypeSize))), typeT), i);
                         break;
                     case TypeCode.Boolean:
                         array.SetValue(Marshal.ReadInt32(rRoot, i * lTypeSize) == 0 ? false : true, i);
@@ -65,7 +65,7 @@ namespace com.torrimex.rte.util
 
         internal static object UnMarshalIntPtrToObject(IntPtr rRoot, Type typeofManagedExpVal)
         {
-            return Marshal.PtrToStructure(new IntPtr((rRoot.ToInt32())), typeofManagedExpVal);
+            return Marshal.PtrToStructure(new IntPtr((rRoot.ToInt64())), typeofManagedExpVal);
         }
 
         internal static int SizeOf(Type type)

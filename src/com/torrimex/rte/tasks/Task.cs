@@ -186,6 +186,7 @@ namespace com.torrimex.rte.tasks
     {
       if (IsPartiallyLoaded)
       {
+        IsPartiallyLoaded = false;
         int taskTag = Int32.Parse(getTaskTag());
         string serializedTask = RTEmanager.CoreExecutor.SerializeTask(ContextID, taskTag);
         XmlParser oldCtlPrsr = Manager.GetCurrentRuntimeContext().Parser;

@@ -298,6 +298,7 @@ namespace com.torrimex.rte.tasks
 
       // for SDI apps, lastFocused task is managed in runtimeContext
       context.LastFocusedTask = task;
+      context.IsFirstFormOpened = true;
       task.getForm().FormRefreshed = true;
     }
 

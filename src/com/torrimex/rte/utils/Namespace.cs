@@ -1,0 +1,2 @@
+// imported by Task.cs; holds no type
+namespace com.torrimex.rte.utils { }

@@ -1,0 +1,103 @@
+// Stand-in for the maker's GUI/management library entry point (com.torrimex.unipaas.Manager): holds what the
+// runtime hands it at start, the current context and the runtime contexts by id, and does the plain GUI work
+// of opening, focusing and closing forms through the GUI command stand-in.
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using com.torrimex.unipaas.gui;
+using com.torrimex.unipaas.management;
+using com.torrimex.unipaas.management.env;
+using com.torrimex.unipaas.management.events;
+using com.torrimex.unipaas.management.gui;
+using com.torrimex.unipaas.management.tasks;
+using com.torrimex.util;
+
+namespace com.torrimex.unipaas
+{
+    public static partial class Manager
+    {
+        private static readonly ManualResetEvent _messageLoopRunning = new ManualResetEvent(false);
+        private static readonly ManualResetEvent _exit = new ManualResetEvent(false);
+        private static readonly Dictionary<long, RuntimeContextBase> _runtimeContexts = new Dictionary<long, RuntimeContextBase>();
+        private static long _currentContextID;
+
+        public static IEnvironment Environment { get; set; }
+        public static IEventsManager EventsManager { get; set; }
+        public static IMGDataTable MGDataTable { get; set; }
+        public static IFlowMonitorQueue FlowMonitor { get; set; }
+        public static MenuManager MenuManager { get; private set; }
+        public static TextMaskEditor TextMaskEditor { get; private set; }
+
+        /// <summary>the Japanese IME utility: present when the application's language is Japanese</summary>
+        public static object UtilImeJpn { get { return Environment != null && Environment.Language == 'J' ? UtilDateJpn.getInstance() : null; } }
+
+        static Manager()
+        {
+            MenuManager = new MenuManager();
+            TextMaskEditor = new TextMaskEditor();
+        }
+
+        public static void Init(bool useWindowsXPThemes, string startupImageFileName)
+        {
+        }
+
+        /// <summary>runs the GUI thread: carries out the queued commands until Exit</summary>
+        public static void MessageLoop()
+        {
+            Commands.beginInvoke();
+            _messageLoopRunning.Set();
+            _exit.WaitOne();
+            Commands.beginInvoke();
+        }
+
+        public static void Exit()
+        {
+            _exit.Set();
+        }
+
+        internal static void WaitForMessageLoop()
+        {
+            _messageLoopRunning.WaitOne();
+        }
+
+        // ---- contexts ----
+        public static long GetCurrentContextID() { return Interlocked.Read(ref _currentContextID); }
+        public static void SetCurrentContextID(long contextID) { Interlocked.Exchange(ref _currentContextID, contextID); }
+
+        internal static void AddRuntimeContext(RuntimeContextBase runtimeContext)
+        {
+            lock (_runtimeContexts)
+                _runtimeContexts[runtimeContext.ContextID] = runtimeContext;
+        }
+
+        internal static RuntimeContextBase GetRuntimeContext(long contextID)
+        {
+            RuntimeContextBase runtimeContext;
+            lock (_runtimeContexts)
+                return _runtimeContexts.TryGetValue(contextID, out runtimeContext) ? runtimeContext : null;
+        }
+
+        public static RuntimeContextBase GetCurrentRuntimeContext() { return GetRuntimeContext(GetCurrentContextID()); }
+
+        // ---- forms ----
+        public static void OpenForm(MgFormBase form) { }
+        public static void DoFirstRefreshTable(MgFormBase form) { }
+        public static void Abort(MgFormBase form, MgFormBase mainProgForm) { }
+        public static void SetFocus(TaskBase task, MgControlBase control, int line, bool activateForm) { }
+        public static void ClearStatusBar(TaskBase task) { }
+        public static void SetProcessDPIAwareness() { }
+        public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
+        public static ColorsTable GetColorsTable() { return null; }
+        public static FontsTable GetFontsTable() { return null; }
+
+        // ---- controls, clipboard and drag ----
+        public static string GetCtrlVal(MgControlBase control) { return ""; }
+        public static void SetSelect(MgControlBase control) { }
+        public static void SetUnselect(MgControlBase control) { }
+        public static void SetSelection(MgControlBase control, int start, int end, int caretPos) { }
+        public static void ClipboardWrite(MgControlBase control, string text) { }
+        public static string ClipboardRead() { return null; }
+        public static void DragSetData(MgControlBase control, int line) { }
+        public static void BeginDrag(MgControlBase control, MgFormBase form, int line) { }
+    }
+}
