@@ -80,11 +80,50 @@ namespace com.torrimex.unipaas
         public static RuntimeContextBase GetCurrentRuntimeContext() { return GetRuntimeContext(GetCurrentContextID()); }
 
         // ---- forms ----
-        public static void OpenForm(MgFormBase form) { }
+        /// <summary>opens the form's window with its controls; an MDI frame becomes its context's frame</summary>
+        public static void OpenForm(MgFormBase form)
+        {
+            Commands.addAsync(CommandType.OPEN_FORM, form, form.ConcreteWindowType, form.Title ?? "");
+            foreach (MgControlBase ctrl in form.CtrlTab.Controls)
+                Commands.addAsync(CommandType.CREATE_CONTROL, ctrl, ctrl.Type, ctrl.ControlName ?? "");
+            form.refreshProps();
+            foreach (MgControlBase ctrl in form.CtrlTab.Controls)
+                ctrl.RefreshProps();
+            form.refreshControls(false);
+            form.Opened = true;
+            RuntimeContextBase context = form.getTask() != null ? GetRuntimeContext(form.getTask().ContextID) : null;
+            if (form.IsMDIFrame && context != null && context.FrameForm == null)
+                context.FrameForm = form;
+            if (form.IsValidWindowTypeForWidowList)
+                MenuManager.WindowList.Add(form);
+            Commands.beginInvoke();
+        }
+
         public static void DoFirstRefreshTable(MgFormBase form) { }
-        public static void Abort(MgFormBase form, MgFormBase mainProgForm) { }
-        public static void SetFocus(TaskBase task, MgControlBase control, int line, bool activateForm) { }
-        public static void ClearStatusBar(TaskBase task) { }
+
+        /// <summary>closes the form's window</summary>
+        public static void Abort(MgFormBase form, MgFormBase mainProgForm)
+        {
+            if (!form.Opened)
+                return;
+            form.Opened = false;
+            MenuManager.WindowList.Remove(form);
+            Commands.addAsync(CommandType.CLOSE_FORM, form);
+            Commands.beginInvoke();
+        }
+
+        /// <summary>puts the focus on the control (on the task's form when none)</summary>
+        public static void SetFocus(TaskBase task, MgControlBase control, int line, bool activateForm)
+        {
+            Commands.addAsync(CommandType.SET_FOCUS, (object)control ?? task.getForm(), line, activateForm);
+            Commands.beginInvoke();
+        }
+
+        public static void ClearStatusBar(TaskBase task)
+        {
+            if (task.getForm() != null)
+                task.getForm().ClearStatusBar();
+        }
         public static void SetProcessDPIAwareness() { }
         public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
         public static ColorsTable GetColorsTable() { return null; }

@@ -48,8 +48,8 @@ namespace com.torrimex.unipaas.management.gui
         public int LastProcessedAction { get; set; }
         public bool SourceIsKbd { get; set; }
 
-        internal void Add(MgFormBase form) { }
-        internal void Remove(MgFormBase form) { }
+        internal void Add(MgFormBase form) { _forms.Add(form); }
+        internal void Remove(MgFormBase form) { _forms.Remove(form); }
         public int GetCount() { return _forms.Count; }
         public MgFormBase GetNext() { return null; }
         public MgFormBase GetPrevious() { return null; }

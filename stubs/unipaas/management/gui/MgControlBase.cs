@@ -151,6 +151,12 @@ namespace com.torrimex.unipaas.management.gui
             return prop.Value == "1" || prop.Value == "Y" || prop.Value == "true";
         }
 
+        internal void RefreshProps()
+        {
+            foreach (Property prop in _props.Values)
+                prop.RefreshDisplay(true);
+        }
+
         public bool isVisible() { return BooleanProp(PropInterface.PROP_CODE_IS_VISIBLE, true); }
         public bool isEnabled() { return BooleanProp(PropInterface.PROP_CODE_IS_ENABLED, true); }
         public bool isModifiable() { return BooleanProp(PropInterface.PROP_CODE_IS_MODIFIABLE, true); }

@@ -119,10 +119,12 @@ namespace com.torrimex.unipaas.management.gui
             return prop != null && int.TryParse(prop.Compute(), out value) ? value : defaultValue;
         }
 
+        /// <summary>shows the form's display properties (not its window and geometry settings)</summary>
         public void refreshProps()
         {
             foreach (Property prop in _props.Values)
-                prop.RefreshDisplay(true);
+                if (PropInterface.ByName.ContainsValue(prop.Id))
+                    prop.RefreshDisplay(true);
         }
 
         public void refreshPropsOnExpression()
