@@ -9,20 +9,41 @@ namespace com.torrimex.unipaas.management.gui
         public const int CONTENT_TYPE_UNKNOWN = 0;
     }
 
-    /// <summary>a picture (display format) of a value of a type</summary>
+    /// <summary>a picture (display format) of a value of a type: a number N (N free positions) or a template of
+    /// positions X (any character), A (a letter), # (a digit), U (any, upper-cased); any other character is a
+    /// mask character, shown as is</summary>
     public class PIC
     {
-        private readonly string _picture;
+        private readonly string _mask;
         private readonly StorageAttribute _type;
 
         public PIC(string picture, StorageAttribute type, int compIdx)
         {
-            _picture = picture ?? "";
+            int size;
+            _mask = int.TryParse(picture, out size) ? new string('X', size) : picture ?? "";
             _type = type;
         }
 
-        public bool picIsMask(int pos) { return false; }
-        public char validateChar(char chr, int pos) { return chr; }
+        public StorageAttribute getAttr() { return _type; }
+        public int getMaskLength() { return _mask.Length; }
+
+        public bool picIsMask(int pos) { return pos < _mask.Length && "XA#U".IndexOf(_mask[pos]) < 0; }
+
+        /// <summary>the character as the position takes it: as is, changed (upper-cased, the mask character),
+        /// or '\0' when the position refuses it</summary>
+        public char validateChar(char chr, int pos)
+        {
+            if (pos >= _mask.Length)
+                return '\0';
+            switch (_mask[pos])
+            {
+                case 'X': return chr;
+                case 'A': return char.IsLetter(chr) ? chr : '\0';
+                case '#': return char.IsDigit(chr) || (_type == StorageAttribute.NUMERIC && (chr == '-' || chr == '.')) ? chr : '\0';
+                case 'U': return char.ToUpperInvariant(chr);
+                default: return _mask[pos];
+            }
+        }
     }
 
     public class ValidationDetails
