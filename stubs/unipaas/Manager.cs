@@ -77,6 +77,16 @@ namespace com.torrimex.unipaas
                 return _runtimeContexts.TryGetValue(contextID, out runtimeContext) ? runtimeContext : null;
         }
 
+        /// <summary>the application's MDI frame: a main program's form in another context is shown in it</summary>
+        internal static MgFormBase FindMDIFrame()
+        {
+            lock (_runtimeContexts)
+                foreach (RuntimeContextBase runtimeContext in _runtimeContexts.Values)
+                    if (runtimeContext.FrameForm != null && runtimeContext.FrameForm.IsMDIFrame)
+                        return runtimeContext.FrameForm;
+            return null;
+        }
+
         public static RuntimeContextBase GetCurrentRuntimeContext() { return GetRuntimeContext(GetCurrentContextID()); }
 
         // ---- forms ----
@@ -90,6 +100,9 @@ namespace com.torrimex.unipaas
             foreach (MgControlBase ctrl in form.CtrlTab.Controls)
                 ctrl.RefreshProps();
             form.refreshControls(false);
+            string userSize = FormUserState.GetInstance().Get(form);
+            if (userSize != null)
+                Commands.addAsync(CommandType.SET_SIZE, form, 0, -999999, -999999, int.Parse(userSize.Split(',')[0]), int.Parse(userSize.Split(',')[1]), false, false);
             form.Opened = true;
             RuntimeContextBase context = form.getTask() != null ? GetRuntimeContext(form.getTask().ContextID) : null;
             if (form.IsMDIFrame && context != null && context.FrameForm == null)

@@ -75,7 +75,13 @@ namespace com.torrimex.unipaas.gui
         public static void MapWidget(object widget) { Invoke("MAP_WIDGET", widget); }
         public static void ActivateForm(GuiMgForm form) { Invoke("ACTIVATE", form); }
         public static void ClearImagesCache() { Invoke("CLEAR_IMAGES_CACHE"); }
-        public static int messageBox(GuiMgForm form, string title, string message, int style) { Invoke("MESSAGE_BOX", form, title, message, style); return 0; }
+        /// <summary>a message box on the form; the answer is the button the person chose (a queued `user answer N`), else 2 (cancelled)</summary>
+        public static int messageBox(GuiMgForm form, string title, string message, int style)
+        {
+            Invoke("MESSAGE_BOX", form, title, message, style);
+            string[] answer = GuiUser.NextAnswer();
+            return answer != null ? int.Parse(answer[0]) : 2;
+        }
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
 
         public static bool canFocus(GuiMgControl control) { return false; }

@@ -1,6 +1,7 @@
 // Stand-in for the maker's runtime context (com.torrimex.unipaas.management.RuntimeContextBase): what the
 // library keeps per context; a new context registers itself with the Manager under its id.
 using System;
+using com.torrimex.unipaas.gui;
 using com.torrimex.unipaas.management.gui;
 using com.torrimex.util.Xml;
 
@@ -27,6 +28,7 @@ namespace com.torrimex.unipaas.management
         public void ToggleInsertMode()
         {
             InsertMode = !InsertMode;
+            Commands.Invoke("INSERT_MODE", InsertMode);
         }
     }
 

@@ -30,6 +30,8 @@ namespace com.torrimex.unipaas.management.gui
         public bool ErrorOccured { get; set; }
         public int DisplayLine { get; set; }
         public string Title { get; private set; }
+        /// <summary>the size the person gave the form: WIDTH,HEIGHT</summary>
+        public string UserSize { get; set; }
         public bool LayoutSuspended { get; private set; }
         public DVControlManager DVControlManager { get; private set; }
 
@@ -49,7 +51,7 @@ namespace com.torrimex.unipaas.management.gui
         {
             _task = task;
             _name = "form:" + task.getTaskTag();
-            ParentForm = parentForm;
+            ParentForm = parentForm ?? (task.isMainProg() ? Manager.FindMDIFrame() : null);
             XmlParser parser = Manager.GetCurrentRuntimeContext().Parser;
             Dictionary<string, string> attributes = parser.ReadAttributes();
             bool empty = parser.WasEmptyTag();
@@ -148,7 +150,8 @@ namespace com.torrimex.unipaas.management.gui
         // ---- window ----
         public WindowType ConcreteWindowType { get { return (WindowType)IntProp(358, (int)WindowType.SDI_DOC); } }
         public bool IsSDIFrame { get { return _isFrame && ConcreteWindowType == WindowType.SDI_DOC; } }
-        public bool IsMDIFrame { get { return ConcreteWindowType == WindowType.MDIP; } }
+        /// <summary>the application's MDI frame: a top-level MDI parent form</summary>
+        public bool IsMDIFrame { get { return ConcreteWindowType == WindowType.MDIP && ParentForm == null; } }
         public bool IsHelpWindow { get { return _isHelpWindow; } }
         public bool IsFloatingToolOrModal { get { return ConcreteWindowType == WindowType.MODAL || ConcreteWindowType == WindowType.FLOATING || ConcreteWindowType == WindowType.TOOL; } }
         public bool IsValidWindowTypeForWidowList { get { return !isSubForm() && !IsMDIFrame && !_isHelpWindow; } }
@@ -314,6 +317,7 @@ namespace com.torrimex.unipaas.management.gui
         {
             foreach (MgControlBase pane in _panes)
                 Commands.addAsync(CommandType.SET_TEXT, pane, 0, pane.Text ?? "", 0);
+            Commands.beginInvoke();
         }
 
         public override string ToString() { return "statusbar:" + _form.ToString().Substring(5); }

@@ -117,8 +117,10 @@ namespace com.torrimex.unipaas.management.tasks
             return true;
         }
 
+        /// <summary>prepares the form on the task's data view</summary>
         public virtual ITask InitForm()
         {
+            DataView.GetFieldsTab();
             if (Form != null)
                 Form.InitForm();
             return this;

@@ -56,20 +56,40 @@ namespace com.torrimex.rte.gui
       Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// Shows the values of the task the form is attached to again
+    /// </summary>
     internal void ReinitControls()
     {
+      refreshControls(false);
+      Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// Keeps the state the user gave the form, for the forms user state file
+    /// </summary>
     internal void SaveUserState()
     {
+      FormUserState.GetInstance().Save(this);
     }
 
+    /// <summary>
+    /// The main program's form of a parallel context is created on a hidden mediator form rather than in the MDI frame
+    /// (no flicker); it is the context's frame, mapped on the MDI frame's objects by InitGuiObjectsForMDIFrame
+    /// </summary>
     internal void InitMainProgramFormForParallelContext()
     {
+      ContextsManager.GetRuntimeContext(getTask().ContextID).FrameForm = this;
+      Commands.addAsync(CommandType.CREATE_GUI_MG_FORM, null, this, ConcreteWindowType, Title, false, false, false);
     }
 
+    /// <summary>
+    /// Maps the frame of a parallel context (and its status bar) on the MDI frame of the global context's main program
+    /// </summary>
     internal void InitGuiObjectsForMDIFrame()
     {
+      Task globalMainProg = RTEmanager.GetMainProgram(ContextsManager.GlobalcontextID, 0);
+      ContextsManager.GetRuntimeContext(getTask().ContextID).CreateControlsMapEntriesForMDIFrame(globalMainProg.getForm());
     }
 
     #endregion
