@@ -120,7 +120,11 @@ namespace com.torrimex.rte
         // ---- queries ----
         internal bool IsWaiting() { return GetBool("Waiting"); }
         internal bool IsEnabled(long contextID, int action) { return GetBool("ActionEnabled." + action); }
-        internal bool Authenticate(string userName, string password) { return userName != null && Get("Account." + userName) == password; }
+        internal bool Authenticate(string userName, string password)
+        {
+            string expected = userName != null ? Get("Account." + userName) : null;
+            return expected != null && expected == password;
+        }
         internal string TranslateLogicalName(long contextID, string name) { return Get("LogicalName." + name) ?? name; }
         internal string TranslateByMLS(long contextID, string text) { return Get("MLS." + text) ?? text; }
         internal string SerializeTask(long contextID, int taskID) { return Get("SerializedTask." + taskID); }
