@@ -124,7 +124,6 @@ namespace com.torrimex.unipaas
             if (task.getForm() != null)
                 task.getForm().ClearStatusBar();
         }
-        public static void SetProcessDPIAwareness() { }
         public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
         public static ColorsTable GetColorsTable() { return null; }
         public static FontsTable GetFontsTable() { return null; }

@@ -88,18 +88,5 @@ namespace com.torrimex.unipaas.gui
         public static void setSuggestedValue(GuiMgControl control, string suggestedValue) { Invoke("SET_SUGGESTED_VALUE", control, suggestedValue); }
 
         public static void ShowContextMenu(GuiMgControl control, GuiMgForm form, int left, int top, int line) { Invoke("SHOW_CONTEXT_MENU", control, form, left, top, line); }
-
-        public static int invokeUDP(double contextID) { return 0; }
-        public static string fileOpenDialogBox(string caption, string initialDir, string fileName, string filterString, bool checkExist, bool multiSelect) { return ""; }
-        public static IntPtr CreateGuiWindow(uint exStyle, string className, string windowName, uint style, int x, int y, int width, int height, IntPtr hwndParent, IntPtr hMenu, IntPtr hInstance, IntPtr lParam) { return IntPtr.Zero; }
-        public static void DestroyGuiWindow(IntPtr hWnd) { }
-        public static void CreateRichWindow(long contextID, IntPtr ctrlPtr, IntPtr prmPtr, uint style, uint dwExStyle) { }
-        public static void printPreviewStart(long contextID, IntPtr ioPtr, int copies, bool enablePDlg, MgFormBase callerForm) { }
-        public static void printPreviewSetCursor(IntPtr prnPrevData) { }
-        public static void printPreviewUpdate(IntPtr prnPrevData) { }
-        public static void printPreviewShow(IntPtr hWnd) { }
-        public static IntPtr printPreviewGetActiveForm() { return IntPtr.Zero; }
-        public static void printPreviewClose(IntPtr printPreviewData, IntPtr hWnd) { }
-        public static int showPrintDialog(IntPtr gpd) { return 0; }
     }
 }
