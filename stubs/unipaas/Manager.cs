@@ -126,8 +126,6 @@ namespace com.torrimex.unipaas
         }
         public static void SetProcessDPIAwareness() { }
         public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
-        public static ColorsTable GetColorsTable() { return null; }
-        public static FontsTable GetFontsTable() { return null; }
 
         // ---- controls, clipboard and drag ----
         public static string GetCtrlVal(MgControlBase control) { return ""; }

@@ -29,6 +29,8 @@ namespace com.torrimex.unipaas.gui
 
         public static void addAsync(CommandType commandType, params object[] args)
         {
+            if (args != null && args.Length == 1 && args[0] is MgTimer)
+                ((MgTimer)args[0]).Running = commandType == CommandType.RTETIMER_START;
             lock (_queue)
                 _queue.Add("gui: " + commandType + (args != null && args.Length > 0 ? " " + Format(args) : ""));
         }

@@ -1,5 +1,6 @@
 // Stand-in for the maker's GUI library (namespace com.torrimex.unipaas.gui): its small types, as the runtime uses them.
 using System;
+using System.Collections.Generic;
 using com.torrimex.unipaas.management.gui;
 
 namespace com.torrimex.unipaas.gui
@@ -96,14 +97,33 @@ namespace com.torrimex.unipaas.gui
         void addTaskCngMode(long contextID, char newTaskMode);
     }
 
-    /// <summary>a timer whose ticks the GUI layer raises</summary>
+    /// <summary>a timer whose ticks the GUI layer raises: timer:N (N from 1 in creation order); it runs from the
+    /// GUI command RTETIMER_START to SET_TIMER_STATE</summary>
     public class MgTimer
     {
+        private static readonly List<MgTimer> _timers = new List<MgTimer>();
+        private readonly string _name;
+
         public int Interval { get; private set; }
+        internal bool Running { get; set; }
 
         public MgTimer(int interval)
         {
             Interval = interval;
+            lock (_timers)
+            {
+                _timers.Add(this);
+                _name = "timer:" + _timers.Count;
+            }
         }
+
+        /// <summary>a timer by its name timer:N</summary>
+        internal static MgTimer ByName(string name)
+        {
+            lock (_timers)
+                return _timers.Find(timer => timer._name == name);
+        }
+
+        public override string ToString() { return _name; }
     }
 }

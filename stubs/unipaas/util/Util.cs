@@ -76,6 +76,10 @@ namespace com.torrimex.util
 
         public static UtilDateJpn getInstance() { return _instance; }
 
-        public void addExtraGengo(string extraGengo) { ExtraGengo = extraGengo; }
+        public void addExtraGengo(string extraGengo)
+        {
+            ExtraGengo = extraGengo;
+            Console.WriteLine("gui: UtilDateJpn addExtraGengo " + extraGengo);
+        }
     }
 }
