@@ -99,8 +99,6 @@ namespace com.torrimex.unipaas
             Commands.beginInvoke();
         }
 
-        public static void DoFirstRefreshTable(MgFormBase form) { }
-
         /// <summary>closes the form's window</summary>
         public static void Abort(MgFormBase form, MgFormBase mainProgForm)
         {

@@ -220,8 +220,5 @@ namespace com.torrimex.unipaas.management.gui
         public bool onWide(bool forceClose) { return false; }
         public void AutoWideModeCheck(int actionCode) { }
         public bool isWideControl() { return false; }
-
-        // ---- table ----
-        public MgControlBase getColumnChildControl() { return null; }
     }
 }

@@ -2,7 +2,6 @@
 // built from the task XML's form element (its attributes and control elements, see README), its properties,
 // status bar, table and tree, as the runtime's forms use them.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using com.torrimex.unipaas.gui;
 using com.torrimex.unipaas.management.tasks;
@@ -232,13 +231,6 @@ namespace com.torrimex.unipaas.management.gui
         public void EnableActionMenu(int menuCommand, bool enable) { }
         public object GetInternalHelpWindowForm() { return null; }
         public void CloseInternalHelp() { }
-
-        // ---- table ----
-        public ICollection Rows { get { return new int[0]; } }
-        public int getRowsInPage() { return 0; }
-        public void setRowsInPage(int rows) { }
-        public void SetTableItemsCount(int count, bool removeAll) { }
-        public MgControlBase getControlColumn(MgControlBase ctrl) { return null; }
 
         // ---- choice controls and data controls ----
         public string GetChoiceControlItemList(MgControlBase ctrl) { return ""; }

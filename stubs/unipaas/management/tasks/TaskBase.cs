@@ -57,6 +57,8 @@ namespace com.torrimex.unipaas.management.tasks
         public void SetActiveHighlightRowState(bool state)
         {
             ActiveHighlightRowState = state;
+            if (Form != null)
+                Form.SetActiveRowState(state);
         }
 
         /// <summary>the task's mode (the engine's letter); the flow monitor gets the change</summary>

@@ -76,37 +76,75 @@ namespace com.torrimex.rte.gui
 
     #region table
 
+    /// <summary>
+    /// The row's controls take the values the engine hands over. dataCtrlPairs: "DIT=VALUE" pairs separated by ';'
+    /// (DIT the control's one-based dit index). With repeatableOnly the controls outside the table keep theirs;
+    /// else they show theirs (line 0).
+    /// </summary>
     internal void DisplayRow(int rowIdx, bool repeatableOnly, string dataCtrlPairs)
     {
+      foreach (string pair in dataCtrlPairs.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+      {
+        int eq = pair.IndexOf('=');
+        MgControlBase ctrl = getCtrl(int.Parse(pair.Substring(0, eq)) - 1);
+        if (ctrl.IsRepeatable || !repeatableOnly)
+          Commands.addAsync(CommandType.SET_VALUE, ctrl, ctrl.IsRepeatable ? rowIdx : 0, pair.Substring(eq + 1));
+      }
+      Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// The row's controls on fields show their fields' default values
+    /// </summary>
     internal void SetRowToDefaultValues(int rowIdx)
     {
+      for (int i = 0; i < CtrlTab.getSize(); i++)
+      {
+        MgControlBase ctrl = getCtrl(i);
+        if (ctrl.IsRepeatable && ctrl.getField() != null)
+          Commands.addAsync(CommandType.SET_VALUE, ctrl, rowIdx, ctrl.getField().getMagicDefaultValue());
+      }
+      Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// Clears the row's tag data (what the table keeps for the row's controls)
+    /// </summary>
     internal void ClearRow(int rowIdx)
     {
+      Commands.addAsync(CommandType.CLEAR_ROW, getTableCtrl(), rowIdx);
     }
 
     internal void SetTableRowVisibility(int rowIdx, bool show)
     {
+      Rows[rowIdx].Visible = show;
+      Commands.addAsync(CommandType.SET_ROW_VISIBLE, getTableCtrl(), rowIdx, show);
+      Commands.beginInvoke();
     }
 
     internal int GetHiddenRowsCountInTable()
     {
-      return 0;
+      return Rows.FindAll(row => !row.Visible).Count;
     }
 
+    /// <summary>
+    /// Selects the row; Int32.MinValue selects none
+    /// </summary>
     internal void SelectRow(int rowIdx, bool multiMark)
     {
+      Commands.addAsync(CommandType.SELECT_ROW, getTableCtrl(), rowIdx == Int32.MinValue ? (object)"none" : rowIdx, multiMark);
     }
 
     internal void MarkRow(int rowIdx, bool isMarked)
     {
+      Commands.addAsync(CommandType.MARK_ROW, getTableCtrl(), rowIdx, isMarked);
+      Commands.beginInvoke();
     }
 
     internal void ClearTable()
     {
+      Commands.addAsync(CommandType.CLEAR_TABLE, getTableCtrl());
+      Commands.beginInvoke();
     }
 
     internal void refreshTable()
@@ -116,38 +154,65 @@ namespace com.torrimex.rte.gui
 
     internal void refreshTable(bool refreshAllRows)
     {
+      Commands.addAsync(CommandType.REFRESH_TABLE, getTableCtrl(), refreshAllRows);
+      Commands.beginInvoke();
     }
 
     internal void SuspendPaint(int ditIdx)
     {
+      Commands.addAsync(CommandType.SUSPEND_PAINT, getCtrl(ditIdx - 1));
+      Commands.beginInvoke();
     }
 
     internal void ResumePaint(int ditIdx)
     {
+      Commands.addAsync(CommandType.RESUME_PAINT, getCtrl(ditIdx - 1));
+      Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// Inserts count new (shown) rows at rowStart
+    /// </summary>
     internal void InsertRows(int rowStart, int count, bool manipulateEditors)
     {
+      for (int i = 0; i < count; i++)
+        Rows.Insert(rowStart, new TableRow());
+      Commands.addAsync(CommandType.INSERT_ROWS, getTableCtrl(), rowStart, count, manipulateEditors);
     }
 
+    /// <summary>
+    /// Removes count rows from rowStart on
+    /// </summary>
     internal void RemoveRows(int rowStart, int count, bool manipulateEditors)
     {
+      Rows.RemoveRange(rowStart, count);
+      Commands.addAsync(CommandType.REMOVE_ROWS, getTableCtrl(), rowStart, count, manipulateEditors);
     }
 
     internal void ToggleAlternateColorForFirstRow()
     {
+      Commands.addAsync(CommandType.TOGGLE_ALTERNATE_COLOR_FOR_FIRST_ROW, getTableCtrl());
     }
 
     internal void SetVScrollThumbPos(int index)
     {
+      Commands.addAsync(CommandType.SET_VSCROLL_THUMB_POS, getTableCtrl(), index);
+      Commands.beginInvoke();
     }
 
+    /// <summary>
+    /// The count of records the table's scrollbar spans (its rows are a page of them)
+    /// </summary>
     internal void SetTableVirtualItemsCount(int count)
     {
+      Commands.addAsync(CommandType.SET_VIRTUAL_ITEMS_COUNT, getTableCtrl(), count);
+      Commands.beginInvoke();
     }
 
     internal void SetVScrollPageSize(int pageSize)
     {
+      Commands.addAsync(CommandType.SET_VSCROLL_PAGE_SIZE, getTableCtrl(), pageSize);
+      Commands.beginInvoke();
     }
 
     #endregion
