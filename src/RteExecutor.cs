@@ -1020,7 +1020,7 @@ namespace com.torrimex.rte {
             else {
                 // scroll down - insert rows at end and remove them from the start
                 form.InsertRows(rowStart, rowsToScroll, manipulateEditors);
-                form.RemoveRows(task.getForm().Rows.Count - 1, rowsToScroll, manipulateEditors);
+                form.RemoveRows(task.getForm().Rows.Count - rowsToScroll, rowsToScroll, manipulateEditors);
             }
             form.refreshTable(true);    // refresh all rows as column width may not match after scrolling
         }
