@@ -129,14 +129,9 @@ namespace com.torrimex.unipaas
         public static ColorsTable GetColorsTable() { return null; }
         public static FontsTable GetFontsTable() { return null; }
 
-        // ---- controls, clipboard and drag ----
-        public static string GetCtrlVal(MgControlBase control) { return ""; }
+        // ---- selection ----
         public static void SetSelect(MgControlBase control) { }
         public static void SetUnselect(MgControlBase control) { }
         public static void SetSelection(MgControlBase control, int start, int end, int caretPos) { }
-        public static void ClipboardWrite(MgControlBase control, string text) { }
-        public static string ClipboardRead() { return null; }
-        public static void DragSetData(MgControlBase control, int line) { }
-        public static void BeginDrag(MgControlBase control, MgFormBase form, int line) { }
     }
 }

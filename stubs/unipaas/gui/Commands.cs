@@ -79,11 +79,7 @@ namespace com.torrimex.unipaas.gui
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
 
         public static bool canFocus(GuiMgControl control) { return false; }
-        public static bool getHasIndent(GuiMgControl control) { return false; }
-        public static bool getIsTopOfTextBox(MgControlBase control, int line) { return false; }
-        public static bool getIsEndOfTextBox(MgControlBase control, int line) { return false; }
         public static string getSelectedIndice(GuiMgControl control) { return ""; }
-        public static void postCharEvent(GuiMgControl control, int line, char chr) { Invoke("POST_CHAR", control, line, chr); }
         public static void setGetSuggestedValueOfChoiceControlOnTagData(MgControlBase control, int line, bool value) { }
         public static void setSuggestedValue(GuiMgControl control, string suggestedValue) { Invoke("SET_SUGGESTED_VALUE", control, suggestedValue); }
 

@@ -124,19 +124,4 @@ namespace com.torrimex.unipaas.management.data
         protected void SetNullFlags(DcValues dcValues, string nullFlags) { }
         protected string[] ParseValues(string data, StorageAttribute type, bool useHex) { return data.Split(','); }
     }
-
-    /// <summary>item values as the engine holds them</summary>
-    public class RecordUtils
-    {
-        public static string serializeItemVal(string value, StorageAttribute type, StorageAttribute cellsType, bool toBase64)
-        {
-            return value;
-        }
-
-        public static string deSerializeItemVal(string value, StorageAttribute type, int size, bool useHex, StorageAttribute cellsType, out int hasDotDecPartAccordingToSchema)
-        {
-            hasDotDecPartAccordingToSchema = 0;
-            return value;
-        }
-    }
 }

@@ -1,5 +1,7 @@
 // Stand-in for the maker's picture and value classes (namespace com.torrimex.unipaas.management.gui):
 // pictures, validation results, display conversion.
+using System.Globalization;
+using System.Text;
 using com.torrimex.util;
 
 namespace com.torrimex.unipaas.management.gui
@@ -44,6 +46,15 @@ namespace com.torrimex.unipaas.management.gui
                 default: return _mask[pos];
             }
         }
+
+        /// <summary>the characters as the positions from pos take them; null when one refuses its character</summary>
+        internal string validateChars(string text, int pos)
+        {
+            var taken = new StringBuilder();
+            foreach (char chr in text)
+                taken.Append(validateChar(chr, pos + taken.Length));
+            return taken.ToString().IndexOf('\0') < 0 ? taken.ToString() : null;
+        }
     }
 
     public class ValidationDetails
@@ -65,9 +76,21 @@ namespace com.torrimex.unipaas.management.gui
     {
         public static DisplayConvertor Instance { get; } = new DisplayConvertor();
 
+        /// <summary>the value of a display value: its picture's mask characters left out; a number in its
+        /// plain form (empty is 0); null when a numeric value is not a number</summary>
         public string disp2mg(string dispValue, string rangeStr, PIC pic, int compIdx, int blobContentType)
         {
-            return dispValue;
+            var value = new StringBuilder();
+            for (int i = 0; i < dispValue.Length; i++)
+                if (!pic.picIsMask(i))
+                    value.Append(dispValue[i]);
+            if (pic.getAttr() != StorageAttribute.NUMERIC)
+                return value.ToString();
+            decimal number;
+            string text = value.ToString().Trim();
+            if (text.Length == 0)
+                return "0";
+            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out number) ? number.ToString("0.#############################", CultureInfo.InvariantCulture) : null;
         }
     }
 

@@ -209,17 +209,6 @@ namespace com.torrimex.unipaas.management.gui
         public PIC getPIC() { return new PIC(Picture ?? "", getField() != null ? getField().getType() : StorageAttribute.ALPHA, 0); }
         public ImeParam GetImeParam(int imeMsg) { return _imeParam; }
         public void SaveImeParam(ImeParam imeParam) { _imeParam = imeParam; }
-        public string getMgValue(string dispValue) { return dispValue; }
-        public bool ValidateValue(string value, out ValidationDetails details) { details = new ValidationDetails(value, false); return true; }
-        public bool IsPasteAllowed() { return false; }
-        public void SetKeyboardLanguage(bool restoreLanguage) { }
-        public void ProcessRichTextAction(int internalEventCode) { }
-
-        // ---- wide ----
-        public bool IsWideAllowed() { return false; }
-        public bool onWide(bool forceClose) { return false; }
-        public void AutoWideModeCheck(int actionCode) { }
-        public bool isWideControl() { return false; }
 
         // ---- table ----
         public MgControlBase getColumnChildControl() { return null; }

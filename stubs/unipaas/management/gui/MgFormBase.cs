@@ -245,11 +245,6 @@ namespace com.torrimex.unipaas.management.gui
         public string GetChoiceControlDisplayList(MgControlBase ctrl) { return ""; }
         public void setDCValIdOnControl(int ctrlIdx, int dcValId, bool refreshControl) { }
 
-        // ---- wide ----
-        public bool wideIsOpen() { return false; }
-        public MgControlBase getWideControl() { return null; }
-        public MgControlBase getWideParentControl() { return null; }
-
         // ---- tree ----
         public MgTreeBase getMgTree() { return _mgTree; }
         public bool hasTree() { return _mgTree != null; }

@@ -19,6 +19,8 @@ namespace com.torrimex.unipaas.management.gui
         public const int PROP_TYPE_CURRENT_CHOICE = 7;
         public const int PROP_TYPE_TEXT = 8;
         public const int PROP_TYPE_FILL_MODIFY = 315;
+        public const int PROP_TYPE_AUTO_WIDE = 60;
+        public const int PROP_TYPE_KEYBOARD_LANGUAGE = 316;
 
         /// <summary>the task XML's attribute names of properties ("prop.N" names any property by its number)</summary>
         internal static readonly Dictionary<string, int> ByName = new Dictionary<string, int>
@@ -26,7 +28,8 @@ namespace com.torrimex.unipaas.management.gui
             { "visible", PROP_CODE_IS_VISIBLE }, { "enabled", PROP_CODE_IS_ENABLED }, { "parkable", PROP_CODE_IS_PARKABLE },
             { "modifiable", PROP_CODE_IS_MODIFIABLE }, { "allow_sort", PROP_CODE_ALLOW_SORT },
             { "recompute_when_hidden", PROP_CODE_RECOMPUTE_WHEN_HIDDEN }, { "choice", PROP_TYPE_CURRENT_CHOICE },
-            { "text", PROP_TYPE_TEXT }, { "fill_modify", PROP_TYPE_FILL_MODIFY }
+            { "text", PROP_TYPE_TEXT }, { "fill_modify", PROP_TYPE_FILL_MODIFY },
+            { "auto_wide", PROP_TYPE_AUTO_WIDE }, { "keyboard_language", PROP_TYPE_KEYBOARD_LANGUAGE }
         };
 
         internal static string NameOf(int id)
