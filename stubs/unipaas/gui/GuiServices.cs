@@ -1,22 +1,13 @@
-// Stand-in for the maker's GUI services (namespace com.torrimex.unipaas.gui): the text mask editor and the
-// fonts and colours tables.
+// Stand-in for the maker's GUI services (namespace com.torrimex.unipaas.gui): the fonts and colours tables.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using com.torrimex.unipaas.management.gui;
 
 namespace com.torrimex.unipaas.gui
 {
-    public class TextMaskEditor
-    {
-        public int PostChar(MgControlBase ctrl, string chr) { return 0; }
-        public int ProcessAction(MgControlBase ctrl, int actionCode, string chr, int selectStart, int selectEnd, ImeParam imeParam) { return 0; }
-        public int ProcessAction(MgControlBase ctrl, int actionCode, string chr, ImeParam imeParam) { return 0; }
-    }
-
     /// <summary>the fonts table: one font a line, numbered from 1: FACE,SIZE[,STYLE…] (STYLE a FontStyle, e.g. Bold)</summary>
     public class FontsTable
     {
