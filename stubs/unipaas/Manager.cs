@@ -131,9 +131,6 @@ namespace com.torrimex.unipaas
 
         // ---- controls, clipboard and drag ----
         public static string GetCtrlVal(MgControlBase control) { return ""; }
-        public static void SetSelect(MgControlBase control) { }
-        public static void SetUnselect(MgControlBase control) { }
-        public static void SetSelection(MgControlBase control, int start, int end, int caretPos) { }
         public static void ClipboardWrite(MgControlBase control, string text) { }
         public static string ClipboardRead() { return null; }
         public static void DragSetData(MgControlBase control, int line) { }

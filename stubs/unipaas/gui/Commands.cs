@@ -78,14 +78,10 @@ namespace com.torrimex.unipaas.gui
         public static int messageBox(GuiMgForm form, string title, string message, int style) { Invoke("MESSAGE_BOX", form, title, message, style); return 0; }
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
 
-        public static bool canFocus(GuiMgControl control) { return false; }
         public static bool getHasIndent(GuiMgControl control) { return false; }
         public static bool getIsTopOfTextBox(MgControlBase control, int line) { return false; }
         public static bool getIsEndOfTextBox(MgControlBase control, int line) { return false; }
-        public static string getSelectedIndice(GuiMgControl control) { return ""; }
         public static void postCharEvent(GuiMgControl control, int line, char chr) { Invoke("POST_CHAR", control, line, chr); }
-        public static void setGetSuggestedValueOfChoiceControlOnTagData(MgControlBase control, int line, bool value) { }
-        public static void setSuggestedValue(GuiMgControl control, string suggestedValue) { Invoke("SET_SUGGESTED_VALUE", control, suggestedValue); }
 
         public static void ShowContextMenu(GuiMgControl control, GuiMgForm form, int left, int top, int line) { Invoke("SHOW_CONTEXT_MENU", control, form, left, top, line); }
 

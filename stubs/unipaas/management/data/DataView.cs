@@ -101,30 +101,6 @@ namespace com.torrimex.unipaas.management.data
         public TaskBase getTask() { return _dataview._task; }
     }
 
-    /// <summary>a data-control's values: display values, link values and their null flags</summary>
-    public class DcValues
-    {
-        public int Id { get; internal set; }
-        public StorageAttribute Type { get; internal set; }
-        public bool IsVector { get; internal set; }
-        public string[] DisplayValues { get; internal set; }
-        public string[] LinkValues { get; internal set; }
-        public bool[] NullFlags { get; internal set; }
-    }
-
-    public abstract class DcValuesBuilderBase
-    {
-        public abstract DcValues Build();
-
-        protected DcValues CreateDcValues(bool isVector) { return new DcValues { IsVector = isVector }; }
-        protected void SetId(DcValues dcValues, int id) { dcValues.Id = id; }
-        protected void SetType(DcValues dcValues, StorageAttribute type) { dcValues.Type = type; }
-        protected void SetDisplayValues(DcValues dcValues, string[] values) { dcValues.DisplayValues = values; }
-        protected void SetLinkValues(DcValues dcValues, string[] values) { dcValues.LinkValues = values; }
-        protected void SetNullFlags(DcValues dcValues, string nullFlags) { }
-        protected string[] ParseValues(string data, StorageAttribute type, bool useHex) { return data.Split(','); }
-    }
-
     /// <summary>item values as the engine holds them</summary>
     public class RecordUtils
     {

@@ -197,14 +197,6 @@ namespace com.torrimex.unipaas.management.gui
                 Commands.addAsync(CommandType.CONTROL_SET_FOCUS, ctrl, line, activateForm ? 1 : 0);
         }
 
-        public void refreshDefaultButton() { }
-        public bool ShouldRefreshOnControlEnter() { return false; }
-
-        // ---- choice controls ----
-        public int getMaxDisplayItems() { return 0; }
-        public int[] getCurrentIndexOfChoice() { return new int[0]; }
-        public void processComboDroppingdown(int line) { }
-
         // ---- editing ----
         public PIC getPIC() { return new PIC(Picture ?? "", getField() != null ? getField().getType() : StorageAttribute.ALPHA, 0); }
         public ImeParam GetImeParam(int imeMsg) { return _imeParam; }

@@ -240,11 +240,6 @@ namespace com.torrimex.unipaas.management.gui
         public void SetTableItemsCount(int count, bool removeAll) { }
         public MgControlBase getControlColumn(MgControlBase ctrl) { return null; }
 
-        // ---- choice controls and data controls ----
-        public string GetChoiceControlItemList(MgControlBase ctrl) { return ""; }
-        public string GetChoiceControlDisplayList(MgControlBase ctrl) { return ""; }
-        public void setDCValIdOnControl(int ctrlIdx, int dcValId, bool refreshControl) { }
-
         // ---- wide ----
         public bool wideIsOpen() { return false; }
         public MgControlBase getWideControl() { return null; }

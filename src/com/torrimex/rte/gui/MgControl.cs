@@ -42,16 +42,37 @@ namespace com.torrimex.rte.gui
       return ModifiedByUser;
     }
 
+    /// <summary>
+    /// Shows each property given by an expression whose value changed
+    /// </summary>
     internal void refreshControlPropsOnExpression()
     {
+      foreach (Property prop in Properties)
+        if (prop.isExpression())
+          prop.RefreshDisplay(false);
     }
 
+    /// <summary>
+    /// Shows again the value the control holds, dropping what the GUI shows instead
+    /// </summary>
     internal void SetPrevValue()
     {
+      Commands.addAsync(CommandType.SET_VALUE, this, getDisplayLine(false), Text);
     }
 
+    /// <summary>
+    /// Sends the boolean property by logic nesting: a control nested in this one shows its own value and its
+    /// container's; this control shows val when updateThis, else its computed value only passes on
+    /// </summary>
     internal void updatePropertyLogicNesting(int propId, CommandType commandType, bool val, bool updateThis)
     {
+      if (updateThis)
+        Commands.addAsync(commandType, this, val);
+      else
+        val = GetComputedBooleanProperty(propId, true);
+      foreach (MgControlBase ctrl in getForm().CtrlTab.Controls)
+        if (ctrl.getParent() == this)
+          ((MgControl)ctrl).updatePropertyLogicNesting(propId, commandType, val && ctrl.GetComputedBooleanProperty(propId, true), true);
     }
   }
 }
