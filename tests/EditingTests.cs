@@ -88,7 +88,7 @@ namespace com.torrimex.rte.tests
         public void TheClipboardHoldsWhatWasWrittenAndAllowsPaste()
         {
             Run("IsPasteAllowed 5 1\nEvalClipRead\nSetFocus 5 1 0 0 Y\nEvalClipWrite 5 copied\nEvalClipRead\nIsPasteAllowed 5 1\n",
-                "IsPasteAllowed -> false", "EvalClipRead -> \"\"", "core: EnablePaste 1 5 1 true", "EvalClipWrite -> true",
+                "IsPasteAllowed -> false", "EvalClipRead -> null", "core: EnablePaste 1 5 1 true", "EvalClipWrite -> true",
                 "EvalClipRead -> copied", "IsPasteAllowed -> true");
         }
 

@@ -29,7 +29,7 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void ARuntimeActionChangesAComboAndSendsARadiosKey()
         {
-            string[] output = Run("user select ctrl:5.2 2\nuser select ctrl:5.3 1 39\n");
+            string[] output = Run("user choose ctrl:5.2 2\nuser choose ctrl:5.3 1 39\n");
             Assert.Contains("core: AddAction 1 5 2 242 2 0 false true false", output);
             Assert.Contains("core: AddAction 1 5 3 461 1 0 39 false false", output);
         }

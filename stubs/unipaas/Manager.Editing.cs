@@ -7,7 +7,7 @@ namespace com.torrimex.unipaas
 {
     public static partial class Manager
     {
-        private static string _clipboard = "";
+        private static string _clipboard;
 
         /// <summary>the data of the drag (the text of the control it was set from)</summary>
         internal static string DragData { get; private set; }
@@ -17,8 +17,9 @@ namespace com.torrimex.unipaas
 
         public static string GetCtrlVal(MgControlBase control) { return control.Text ?? ""; }
 
-        public static void ClipboardWrite(MgControlBase control, string text) { _clipboard = text ?? ""; }
+        public static void ClipboardWrite(MgControlBase control, string text) { _clipboard = text; }
 
+        /// <summary>the clipboard's text; null when it holds none</summary>
         public static string ClipboardRead() { return _clipboard; }
 
         public static void DragSetData(MgControlBase control, int line)

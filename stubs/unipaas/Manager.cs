@@ -137,9 +137,5 @@ namespace com.torrimex.unipaas
         }
         public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
 
-        // ---- selection ----
-        public static void SetSelect(MgControlBase control) { }
-        public static void SetUnselect(MgControlBase control) { }
-        public static void SetSelection(MgControlBase control, int start, int end, int caretPos) { }
     }
 }

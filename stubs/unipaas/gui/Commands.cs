@@ -90,10 +90,6 @@ namespace com.torrimex.unipaas.gui
         }
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
 
-        public static bool canFocus(GuiMgControl control) { return false; }
-        public static string getSelectedIndice(GuiMgControl control) { return ""; }
-        public static void setGetSuggestedValueOfChoiceControlOnTagData(MgControlBase control, int line, bool value) { }
-        public static void setSuggestedValue(GuiMgControl control, string suggestedValue) { Invoke("SET_SUGGESTED_VALUE", control, suggestedValue); }
 
         public static void ShowContextMenu(GuiMgControl control, GuiMgForm form, int left, int top, int line) { Invoke("SHOW_CONTEXT_MENU", control, form, left, top, line); }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the person at the screen (GuiUser), its part for GUI events: keys, choices, clicks, internal
+// Stand-in for the person at the screen (GuiUser), its part for GUI events: keys, clicks, internal
 // and column events reach the runtime's events manager as the real GUI library hands them over; the library
 // asks the task's action manager, the runtime's environment and the event time; GUI timers tick.
 using System;
@@ -12,8 +12,6 @@ namespace com.torrimex.unipaas.gui
 {
     public static partial class GuiUser
     {
-        private const int ACT_RUNTIME = 461;
-
         /// <summary>a control ctrl:TASK.N with its form, or a form form:TASK and no control</summary>
         private static MgControlBase Target(string name, out MgFormBase form)
         {
@@ -33,14 +31,6 @@ namespace com.torrimex.unipaas.gui
             ImeParam ime = words.Length > 7 ? new ImeParam(int.Parse(words[7]), 0, 0) : null;
             Manager.EventsManager.AddKeyboardEvent(form, ctrl, (Modifiers)Enum.Parse(typeof(Modifiers), words[2]), int.Parse(words[3]),
                                                    start, end, text, ime, text != null, null, 0);
-        }
-
-        /// <summary>user select CTRL INDEX [KEYCODE] : an item chosen in a choice control (by the key KEYCODE)</summary>
-        private static void Do_select(string[] words)
-        {
-            MgControlBase ctrl = Control(words[1]);
-            Manager.EventsManager.AddKeyboardEvent(ctrl.getForm(), ctrl, Modifiers.NOT_USED, words.Length > 3 ? int.Parse(words[3]) : 0,
-                                                   0, 0, null, null, false, words[2], ACT_RUNTIME);
         }
 
         /// <summary>user click TARGET CODE [LINE] [MODIFIER|RAISEDBY] [multimark] : a click that raises the event

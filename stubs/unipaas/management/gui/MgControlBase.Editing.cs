@@ -42,7 +42,7 @@ namespace com.torrimex.unipaas.management.gui
 
         public bool IsPasteAllowed()
         {
-            return (isTextOrTreeEdit() || isRichEditControl()) && isModifiable() && isEnabled() && Manager.ClipboardRead().Length > 0;
+            return (isTextOrTreeEdit() || isRichEditControl()) && isModifiable() && isEnabled() && !string.IsNullOrEmpty(Manager.ClipboardRead());
         }
 
         /// <summary>the keyboard takes the control's keyboard language (when it has one), or back the application's</summary>

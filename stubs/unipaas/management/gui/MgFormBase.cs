@@ -235,10 +235,6 @@ namespace com.torrimex.unipaas.management.gui
         public object GetInternalHelpWindowForm() { return null; }
         public void CloseInternalHelp() { }
 
-        // ---- choice controls and data controls ----
-        public string GetChoiceControlItemList(MgControlBase ctrl) { return ""; }
-        public string GetChoiceControlDisplayList(MgControlBase ctrl) { return ""; }
-        public void setDCValIdOnControl(int ctrlIdx, int dcValId, bool refreshControl) { }
 
         // ---- tree ----
         public MgTreeBase getMgTree() { return _mgTree; }
