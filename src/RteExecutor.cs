@@ -1909,13 +1909,12 @@ namespace com.torrimex.rte {
                 managedExpVal.data = MarshalUtils.AllocIntPtr(expLen);
 
                 RteExpressionEvaluator.ConvertExpValToManagedExpVal(tgtExpVal, ref managedExpVal);
+                MarshalUtils.MarshalObjectToIntPtr(managedExpVal, expVal, false);
             }
             else
             {
                 expVal = IntPtr.Zero;
             }
-
-            MarshalUtils.MarshalObjectToIntPtr(managedExpVal, expVal, false);
         }
 
         internal void OnRuntimeReset()
