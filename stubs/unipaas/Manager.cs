@@ -96,6 +96,8 @@ namespace com.torrimex.unipaas
                 context.FrameForm = form;
             if (form.IsValidWindowTypeForWidowList)
                 MenuManager.WindowList.Add(form);
+            else if (form.IsHelpWindow && form.ParentForm != null)
+                form.ParentForm._internalHelpForm = form;
             Commands.beginInvoke();
         }
 
@@ -125,7 +127,6 @@ namespace com.torrimex.unipaas
                 task.getForm().ClearStatusBar();
         }
         public static void SetProcessDPIAwareness() { }
-        public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
         public static ColorsTable GetColorsTable() { return null; }
         public static FontsTable GetFontsTable() { return null; }
 

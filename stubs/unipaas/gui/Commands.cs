@@ -73,7 +73,6 @@ namespace com.torrimex.unipaas.gui
 
         // ---- the GUI's own answers and actions ----
         public static void MapWidget(object widget) { Invoke("MAP_WIDGET", widget); }
-        public static void ActivateForm(GuiMgForm form) { Invoke("ACTIVATE", form); }
         public static void ClearImagesCache() { Invoke("CLEAR_IMAGES_CACHE"); }
         public static int messageBox(GuiMgForm form, string title, string message, int style) { Invoke("MESSAGE_BOX", form, title, message, style); return 0; }
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
@@ -86,8 +85,6 @@ namespace com.torrimex.unipaas.gui
         public static void postCharEvent(GuiMgControl control, int line, char chr) { Invoke("POST_CHAR", control, line, chr); }
         public static void setGetSuggestedValueOfChoiceControlOnTagData(MgControlBase control, int line, bool value) { }
         public static void setSuggestedValue(GuiMgControl control, string suggestedValue) { Invoke("SET_SUGGESTED_VALUE", control, suggestedValue); }
-
-        public static void ShowContextMenu(GuiMgControl control, GuiMgForm form, int left, int top, int line) { Invoke("SHOW_CONTEXT_MENU", control, form, left, top, line); }
 
         public static int invokeUDP(double contextID) { return 0; }
         public static string fileOpenDialogBox(string caption, string initialDir, string fileName, string filterString, bool checkExist, bool multiSelect) { return ""; }

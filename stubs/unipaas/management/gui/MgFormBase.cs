@@ -20,7 +20,6 @@ namespace com.torrimex.unipaas.management.gui
         private MgControlBase _subFormCtrl;
         private bool _isFrame, _isHelpWindow;
         internal MgTreeBase _mgTree;
-        internal MgMenu _pulldownMenu;
         protected TaskBase _task;
 
         public ControlTable CtrlTab { get; private set; }
@@ -152,7 +151,6 @@ namespace com.torrimex.unipaas.management.gui
         public bool IsHelpWindow { get { return _isHelpWindow; } }
         public bool IsFloatingToolOrModal { get { return ConcreteWindowType == WindowType.MODAL || ConcreteWindowType == WindowType.FLOATING || ConcreteWindowType == WindowType.TOOL; } }
         public bool IsValidWindowTypeForWidowList { get { return !isSubForm() && !IsMDIFrame && !_isHelpWindow; } }
-        public bool ShouldCreateToolbar { get { return _pulldownMenu != null; } }
         public bool isDialog() { return ConcreteWindowType == WindowType.MODAL; }
         public WindowPosition GetStartupPosition() { return (WindowPosition)IntProp(275, (int)WindowPosition.CUSTOMIZED); }
         public void startupPosition() { Commands.addAsync(CommandType.SET_WINDOW_POSITION, this, 0, GetStartupPosition()); }
@@ -225,13 +223,6 @@ namespace com.torrimex.unipaas.management.gui
             if (statusBar != null)
                 statusBar.Clear();
         }
-
-        // ---- menus, help and toolbar ----
-        public object getPulldownMenu() { return _pulldownMenu; }
-        public void SetToolBar() { Commands.addAsync(CommandType.SET_TOOLBAR, this); }
-        public void EnableActionMenu(int menuCommand, bool enable) { }
-        public object GetInternalHelpWindowForm() { return null; }
-        public void CloseInternalHelp() { }
 
         // ---- table ----
         public ICollection Rows { get { return new int[0]; } }

@@ -154,9 +154,14 @@ namespace com.torrimex.rte.gui
 
     #region menus
 
+    /// <summary>
+    /// The entry of the frame's menu bar with that accelerator, among the entries the user can reach
+    /// </summary>
     internal MenuEntry getMenuEntrybyAccessKey(KeyboardItem keyboardItem, MenuStyle menuStyle)
     {
-      return null;
+      MgFormBase frameForm = getTopMostFrameForm();
+      MgMenu menu = frameForm != null ? (MgMenu)frameForm.getPulldownMenu() : null;
+      return menu != null ? menu.getEntryByAccessKey(keyboardItem) : null;
     }
 
     #endregion
