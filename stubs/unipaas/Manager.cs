@@ -109,6 +109,8 @@ namespace com.torrimex.unipaas
                 context.FrameForm = form;
             if (form.IsValidWindowTypeForWidowList)
                 MenuManager.WindowList.Add(form);
+            else if (form.IsHelpWindow && form.ParentForm != null)
+                form.ParentForm._internalHelpForm = form;
             Commands.beginInvoke();
         }
 
@@ -135,7 +137,6 @@ namespace com.torrimex.unipaas
             if (task.getForm() != null)
                 task.getForm().ClearStatusBar();
         }
-        public static void ShowWindowHelp(string filePath, HelpCommand helpCmd, string helpKey) { }
 
     }
 }

@@ -79,7 +79,6 @@ namespace com.torrimex.unipaas.gui
 
         // ---- the GUI's own answers and actions ----
         public static void MapWidget(object widget) { Invoke("MAP_WIDGET", widget); }
-        public static void ActivateForm(GuiMgForm form) { Invoke("ACTIVATE", form); }
         public static void ClearImagesCache() { Invoke("CLEAR_IMAGES_CACHE"); }
         /// <summary>a message box on the form; the answer is the button the person chose (a queued `user answer N`), else 2 (cancelled)</summary>
         public static int messageBox(GuiMgForm form, string title, string message, int style)
@@ -91,6 +90,5 @@ namespace com.torrimex.unipaas.gui
         public static void OpenFormDesigner(MgFormBase form, bool adminMode) { Invoke("OPEN_FORM_DESIGNER", form, adminMode); }
 
 
-        public static void ShowContextMenu(GuiMgControl control, GuiMgForm form, int left, int top, int line) { Invoke("SHOW_CONTEXT_MENU", control, form, left, top, line); }
     }
 }
