@@ -54,6 +54,24 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
+        public void AnEmptyDataViewGivesTheTableNoRows()
+        {
+            const string table = "<xml><task id=\"3\"><form title=\"T\" rows=\"4\"><control type=\"table\"/></form></task></xml>";
+            Run("OpenTask 1 @t.xml 1 1\nSetEmptyDataview 3 Y\nOpenForm 3 0 0\n", "t.xml", table).Line("gui: SET_TABLE_ITEMS_COUNT ctrl:3.1 0 true");
+            Run("OpenTask 1 @t.xml 1 1\nSetEmptyDataview 3 N\nOpenForm 3 0 0\n", "t.xml", table).Line("gui: SET_TABLE_ITEMS_COUNT ctrl:3.1 4 true");
+        }
+
+        [Fact]
+        public void TheTaskTreeTheEngineWasGivenAnswersDepthContextTaskAndAncestors()
+        {
+            string[] output = Run("OpenForm 2 0 0\nOpenTask 1 @g.xml 2 2\nEvaluateOpcode 3 3 0 0 exp:N:\nEvaluateOpcode 3 4 0 0 exp:U:\nEvaluateOpcode 3 2 exp:N:2 1 exp:U:\n",
+                                  "g.xml", "<xml><task id=\"3\"></task></xml>");
+            output.Line("EvaluateOpcode -> 1 resVal=N:2");
+            output.Line("EvaluateOpcode -> 1 resVal=U:Child");
+            output.Line("EvaluateOpcode -> 1 expVals=N:2 resVal=U:App");
+        }
+
+        [Fact]
         public void IsClosingOnAnUnknownTaskLogsAWarning()
         {
             Run("IsClosing 9\n").Line("log: warning: Task 9 wasn't found.");

@@ -5,11 +5,11 @@ namespace com.torrimex.unipaas
 {
     public static partial class Manager
     {
-        /// <summary>the opened form's table gets a page of rows</summary>
+        /// <summary>the opened form's table gets a page of rows; none when the task's data view is empty</summary>
         public static void DoFirstRefreshTable(MgFormBase form)
         {
             if (form.getTableCtrl() != null)
-                form.SetTableItemsCount(form.getRowsInPage(), true);
+                form.SetTableItemsCount(form.getTask().DataView.IsEmptyDataview ? 0 : form.getRowsInPage(), true);
         }
     }
 }

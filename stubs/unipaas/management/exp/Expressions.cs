@@ -43,6 +43,10 @@ namespace com.torrimex.unipaas.management.exp
         public const int OP_CTRL_VISIBLE = 1;
         /// <summary>(generation) -> unicode: the title of the form of the task that many generations up</summary>
         public const int OP_WIN_TITLE = 2;
+        /// <summary>() -> numeric: the task's depth in the task tree</summary>
+        public const int OP_LEVEL = 3;
+        /// <summary>() -> unicode: the title of the form of the task's context (triggering) task</summary>
+        public const int OP_CALLER_TITLE = 4;
 
         public class ExpVal : value.ExpVal
         {
@@ -62,6 +66,11 @@ namespace com.torrimex.unipaas.management.exp
                 case OP_WIN_TITLE:
                     form = AncestorForm(task, args[0]);
                     return new ExpVal(StorageAttribute.UNICODE, false, form != null ? form.Title ?? "" : "");
+                case OP_LEVEL:
+                    return new ExpVal(StorageAttribute.NUMERIC, false, task.GetTaskDepth().ToString());
+                case OP_CALLER_TITLE:
+                    var caller = (TaskBase)task.GetContextTask();
+                    return new ExpVal(StorageAttribute.UNICODE, false, caller != null && caller.getForm() != null ? caller.getForm().Title ?? "" : "");
                 default:
                     return null;
             }
