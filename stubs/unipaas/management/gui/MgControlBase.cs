@@ -11,7 +11,7 @@ namespace com.torrimex.unipaas.management.gui
 {
     public partial class MgControlBase : GuiMgControl
     {
-        private readonly Dictionary<int, Property> _props = new Dictionary<int, Property>();
+        private readonly PropertyTable _props;
         private MgFormBase _form;
         private int _parentIdx = -1, _fieldIdx = -1;
         private string _picture;
@@ -31,6 +31,7 @@ namespace com.torrimex.unipaas.management.gui
 
         public MgControlBase()
         {
+            _props = new PropertyTable(this);
         }
 
         public MgControlBase(MgControlType type, TaskBase task, int parentControl)
@@ -39,6 +40,7 @@ namespace com.torrimex.unipaas.management.gui
         }
 
         public MgControlBase(MgControlType type, MgFormBase parentMgForm, int parentControlIdx)
+            : this()
         {
             Type = type;
             _form = parentMgForm;
@@ -59,12 +61,7 @@ namespace com.torrimex.unipaas.management.gui
             if (attributes.TryGetValue("picture", out value)) _picture = value;
             if (attributes.TryGetValue("value", out value)) Text = value;
             if (attributes.TryGetValue("dnfield", out value)) DNObjectReferenceField = value;
-            foreach (KeyValuePair<string, string> attribute in attributes)
-            {
-                int id;
-                if (PropInterface.ByName.TryGetValue(attribute.Key, out id) || (attribute.Key.StartsWith("prop.") && int.TryParse(attribute.Key.Substring(5), out id)))
-                    setProp(id, attribute.Value);
-            }
+            _props.FillFrom(attributes);
         }
 
         public override string ToString()
@@ -104,20 +101,8 @@ namespace com.torrimex.unipaas.management.gui
         }
 
         // ---- properties ----
-        public void setProp(int propId, string value)
-        {
-            Property prop;
-            if (_props.TryGetValue(propId, out prop))
-                prop.SetValue(value);
-            else
-                _props[propId] = new Property(propId, this, value);
-        }
-
-        public Property getProp(int propId)
-        {
-            Property prop;
-            return _props.TryGetValue(propId, out prop) ? prop : null;
-        }
+        public void setProp(int propId, string value) { _props.Set(propId, value); }
+        public Property getProp(int propId) { return _props.Get(propId); }
 
         /// <summary>the property with its value computed; null when the control has none</summary>
         public Property GetComputedProperty(int propId)

@@ -14,7 +14,7 @@ namespace com.torrimex.unipaas.management.gui
     {
         private static int _serial;
         private string _name;
-        private readonly Dictionary<int, Property> _props = new Dictionary<int, Property>();
+        private readonly PropertyTable _props;
         private MgStatusBar _statusBar;
         private MgControlBase _subFormCtrl;
         private bool _isFrame, _isHelpWindow;
@@ -36,6 +36,7 @@ namespace com.torrimex.unipaas.management.gui
         public MgFormBase()
         {
             _name = "form:#" + (++_serial);
+            _props = new PropertyTable(this);
             CtrlTab = new ControlTable();
             DVControlManager = new DVControlManager(this);
         }
@@ -60,12 +61,7 @@ namespace com.torrimex.unipaas.management.gui
             if (attributes.TryGetValue("help", out value)) _isHelpWindow = value == "Y";
             if (attributes.TryGetValue("statusbar", out value)) _statusBar = new MgStatusBar(this, int.Parse(value));
             if (attributes.TryGetValue("rows", out value)) setRowsInPage(int.Parse(value));
-            foreach (KeyValuePair<string, string> attribute in attributes)
-            {
-                int id;
-                if (PropInterface.ByName.TryGetValue(attribute.Key, out id) || (attribute.Key.StartsWith("prop.") && int.TryParse(attribute.Key.Substring(5), out id)))
-                    setProp(id, attribute.Value);
-            }
+            _props.FillFrom(attributes);
 
             string tag;
             while (!empty && (tag = parser.getNextTag()) != null && tag != "/form")
@@ -97,20 +93,8 @@ namespace com.torrimex.unipaas.management.gui
         }
 
         // ---- properties ----
-        public void setProp(int propId, string value)
-        {
-            Property prop;
-            if (_props.TryGetValue(propId, out prop))
-                prop.SetValue(value);
-            else
-                _props[propId] = new Property(propId, this, value);
-        }
-
-        public Property getProp(int propId)
-        {
-            Property prop;
-            return _props.TryGetValue(propId, out prop) ? prop : null;
-        }
+        public void setProp(int propId, string value) { _props.Set(propId, value); }
+        public Property getProp(int propId) { return _props.Get(propId); }
 
         private int IntProp(int propId, int defaultValue)
         {

@@ -43,6 +43,46 @@ namespace com.torrimex.unipaas.management.gui
         internal static bool IsBoolean(int id) { return id != PROP_TYPE_TEXT && id != PROP_TYPE_CURRENT_CHOICE && id < 100; }
     }
 
+    /// <summary>a form's or a control's properties, by id</summary>
+    internal class PropertyTable
+    {
+        private readonly Dictionary<int, Property> _props = new Dictionary<int, Property>();
+        private readonly object _owner;
+
+        internal PropertyTable(object owner)
+        {
+            _owner = owner;
+        }
+
+        internal IEnumerable<Property> Values { get { return _props.Values; } }
+
+        internal void Set(int propId, string value)
+        {
+            Property prop;
+            if (_props.TryGetValue(propId, out prop))
+                prop.SetValue(value);
+            else
+                _props[propId] = new Property(propId, _owner, value);
+        }
+
+        internal Property Get(int propId)
+        {
+            Property prop;
+            return _props.TryGetValue(propId, out prop) ? prop : null;
+        }
+
+        /// <summary>the task XML's attributes that name properties</summary>
+        internal void FillFrom(Dictionary<string, string> attributes)
+        {
+            foreach (KeyValuePair<string, string> attribute in attributes)
+            {
+                int id;
+                if (PropInterface.ByName.TryGetValue(attribute.Key, out id) || (attribute.Key.StartsWith("prop.") && int.TryParse(attribute.Key.Substring(5), out id)))
+                    Set(id, attribute.Value);
+            }
+        }
+    }
+
     public class Property
     {
         private readonly int _id;
