@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace com.torrimex.rte.tests
@@ -69,6 +70,18 @@ namespace com.torrimex.rte.tests
             output.Line("EvaluateOpcode -> 1 resVal=N:2");
             output.Line("EvaluateOpcode -> 1 resVal=U:Child");
             output.Line("EvaluateOpcode -> 1 expVals=N:2 resVal=U:App");
+        }
+
+        [Fact]
+        public void AParallelContextTakesOverTheGlobalContextsLastClickedMenuEntryAndAClientContextDoesNot()
+        {
+            const string menus = "<xml><task id=\"1\" ctl=\"0\" main=\"Y\"><menus><menu name=\"Main\"><entry name=\"File\"><entry name=\"Open\" type=\"PROGRAM\" program=\"3\"/>" +
+                                 "</entry></menu></menus><form window=\"SDI_DOC\" frame=\"Y\" title=\"App\"/></task></xml>";
+            const string script = "user menu 1 File\\Open\nOnContextCreation 2 {0}\nSetCurrentContextID 2\nOpenTask 2 @t3.xml 0 0\nEvalGetMenuPath 1 0 3\nEvalGetMenuPath 1 0 1\n";
+            string[] parallel = App.Run(Start.Replace("OpenTask 1 @child.xml 1 1\n", "") + string.Format(script, "N"), "main.xml", menus, "t3.xml", "<xml><task id=\"3\"></task></xml>");
+            Assert.Equal(new[] { "EvalGetMenuPath -> File\\Open", "EvalGetMenuPath -> \"\"" }, parallel.Where(l => l.StartsWith("EvalGetMenuPath")));
+            string[] client = App.Run(Start.Replace("OpenTask 1 @child.xml 1 1\n", "") + string.Format(script, "Y"), "main.xml", menus, "t3.xml", "<xml><task id=\"3\"></task></xml>");
+            Assert.Equal(new[] { "EvalGetMenuPath -> \"\"", "EvalGetMenuPath -> File\\Open" }, client.Where(l => l.StartsWith("EvalGetMenuPath")));
         }
 
         [Fact]
