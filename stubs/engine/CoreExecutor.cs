@@ -131,14 +131,17 @@ namespace com.torrimex.rte
         internal string EvaluateExpression(long contextID, int taskID, int expID) { return Get("Expression." + taskID + "." + expID); }
         internal int GetDVControlPosition(long contextID, int taskID) { return GetInt("DVControlPosition." + taskID); }
 
+        /// <summary>the name of a field's engine data: Field.TASK.FLD</summary>
+        private static string FieldKey(int taskID, int fldIdx) { return "Field." + taskID + "." + fldIdx; }
+
         internal void GetFieldValue(long contextID, int taskID, int fldIdx, ref string value, ref bool isNull)
         {
-            value = Get("Field." + taskID + "." + fldIdx);
+            value = Get(FieldKey(taskID, fldIdx));
             isNull = value == null;
             value = value ?? "";
         }
 
-        internal bool IsFieldNull(long contextID, int fldIdx, int taskID) { return Get("Field." + taskID + "." + fldIdx) == null; }
+        internal bool IsFieldNull(long contextID, int fldIdx, int taskID) { return Get(FieldKey(taskID, fldIdx)) == null; }
 
         internal int GetTriggeringTaskID(long contextID, int taskID)
         {
@@ -172,8 +175,8 @@ namespace com.torrimex.rte
         {
             lock (_data)
             {
-                if (isNull) _data.Remove("Field." + taskID + "." + fldIdx);
-                else _data["Field." + taskID + "." + fldIdx] = value;
+                if (isNull) _data.Remove(FieldKey(taskID, fldIdx));
+                else _data[FieldKey(taskID, fldIdx)] = value;
             }
             Core("UpdateFieldValueAndStartRecompute", contextID, taskID, fldIdx, value, isNull);
         }

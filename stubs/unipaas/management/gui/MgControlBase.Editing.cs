@@ -80,7 +80,7 @@ namespace com.torrimex.unipaas.management.gui
             else
             {
                 MgControlBase wide = _form.CreateControl(MgControlType.CTRL_TYPE_TEXT);
-                wide.Name = "wide:" + topMostForm.ToString().Substring(5);
+                wide.Name = "wide:" + topMostForm.Id;
                 wide._fieldIdx = _fieldIdx;
                 wide._picture = _picture;
                 wide.Text = Text ?? "";

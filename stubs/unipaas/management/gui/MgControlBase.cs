@@ -66,7 +66,7 @@ namespace com.torrimex.unipaas.management.gui
 
         public override string ToString()
         {
-            return Name ?? "ctrl:" + (_form != null ? _form.ToString().Substring(5) : "") + "." + (Index + 1);
+            return Name ?? "ctrl:" + (_form != null ? _form.Id : "") + "." + (Index + 1);
         }
 
         public MgFormBase getForm() { return _form; }

@@ -13,7 +13,6 @@ namespace com.torrimex.unipaas.management.gui
     public partial class MgFormBase : GuiMgForm
     {
         private static int _serial;
-        private string _name;
         private readonly PropertyTable _props;
         private MgStatusBar _statusBar;
         private MgControlBase _subFormCtrl;
@@ -35,13 +34,16 @@ namespace com.torrimex.unipaas.management.gui
 
         public MgFormBase()
         {
-            _name = "form:#" + (++_serial);
+            Id = "#" + (++_serial);
             _props = new PropertyTable(this);
             CtrlTab = new ControlTable();
             DVControlManager = new DVControlManager(this);
         }
 
-        public override string ToString() { return _name; }
+        /// <summary>the form's id in the names of it and its objects: its task's id, else #N</summary>
+        internal string Id { get; private set; }
+
+        public override string ToString() { return "form:" + Id; }
 
         public TaskBase getTask() { return _task; }
 
@@ -49,7 +51,7 @@ namespace com.torrimex.unipaas.management.gui
         internal void fillData(TaskBase task, MgFormBase parentForm)
         {
             _task = task;
-            _name = "form:" + task.getTaskTag();
+            Id = task.getTaskTag();
             ParentForm = parentForm ?? (task.isMainProg() ? Manager.FindMDIFrame() : null);
             XmlParser parser = Manager.GetCurrentRuntimeContext().Parser;
             Dictionary<string, string> attributes = parser.ReadAttributes();
@@ -244,7 +246,7 @@ namespace com.torrimex.unipaas.management.gui
             for (int i = 0; i < panesCount; i++)
             {
                 MgControlBase pane = form.CreateControl(MgControlType.CTRL_TYPE_LABEL);
-                pane.Name = "pane:" + form.ToString().Substring(5) + "." + i;
+                pane.Name = "pane:" + form.Id + "." + i;
                 _panes.Add(pane);
             }
         }
@@ -278,6 +280,6 @@ namespace com.torrimex.unipaas.management.gui
             Commands.beginInvoke();
         }
 
-        public override string ToString() { return "statusbar:" + _form.ToString().Substring(5); }
+        public override string ToString() { return "statusbar:" + _form.Id; }
     }
 }

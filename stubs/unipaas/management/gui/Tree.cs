@@ -111,6 +111,6 @@ namespace com.torrimex.unipaas.management.gui
             }
         }
 
-        public override string ToString() { return "tree:" + _form.ToString().Substring(5); }
+        public override string ToString() { return "tree:" + _form.Id; }
     }
 }
