@@ -7,9 +7,10 @@ namespace com.torrimex.rte.tests
     {
         private const string Xml = "<xml><task id=\"5\" ctl=\"0\" interactive=\"Y\">" +
             "<field type=\"N\" size=\"5\" picture=\"#####\"/><field type=\"A\" size=\"10\" picture=\"UUUUUUUUUU\" null_display=\"?\"/>" +
-            "<field type=\"A\" size=\"99\"/><field type=\"O\" size=\"99\"/><form window=\"SDI_DOC\" frame=\"Y\">" +
+            "<field type=\"A\" size=\"99\"/><field type=\"O\" size=\"99\"/><field type=\"A\" size=\"6\" picture=\"AA-###\"/><form window=\"SDI_DOC\" frame=\"Y\">" +
             "<control type=\"text\" field=\"1\"/><control type=\"text\" field=\"2\" auto_wide=\"Y\" keyboard_language=\"H\"/>" +
-            "<control type=\"richedit\" field=\"3\"/><control type=\"text\" field=\"4\" picture=\"20\"/></form></task></xml>";
+            "<control type=\"richedit\" field=\"3\"/><control type=\"text\" field=\"4\" picture=\"20\"/>" +
+            "<control type=\"text\" field=\"5\"/></form></task></xml>";
 
         /// <summary>runs the lines on task 5's open form and checks that the output has the expected lines in this order</summary>
         private static string[] Run(string lines, params string[] expected)
@@ -60,11 +61,13 @@ namespace com.torrimex.rte.tests
         {
             string[] output = Run("user type ctrl:5.1 12\nProcessMaskEditorAction 5 1 1 7 K 1 2 0\nProcessMaskEditorAction 5 1 1 x K 0 0 0\n" +
                 "ProcessMaskEditorAction 5 1 9 x K 0 0 0\nProcessMaskEditorAction 5 3 1 ! K 0 0 0\nProcessMaskEditorAction 5 3 1 x F 1 1 0\n" +
-                "ProcessRichTextAction 5 1 77\nProcessRichTextAction 5 3 77\nSendChar 5 1 3 z\n",
+                "ProcessRichTextAction 5 1 77\nProcessRichTextAction 5 3 77\nSendChar 5 1 3 z\n" +
+                "ProcessMaskEditorAction 5 5 1 A K 0 0 0\nProcessMaskEditorAction 5 5 1 B K 1 1 0\nProcessMaskEditorAction 5 5 1 5 K 2 2 0\n",
                 "gui: SET_VALUE ctrl:5.1 0 17", "ProcessMaskEditorAction -> 0", "gui: BEEP ctrl:5.1", "ProcessMaskEditorAction -> 1",
                 "ProcessMaskEditorAction -> 2", "gui: SET_VALUE ctrl:5.3 0 !", "ProcessMaskEditorAction -> 0",
                 "gui: SET_VALUE ctrl:5.3 0 !x", "ProcessRichTextAction -> done", "gui: RICH_TEXT_ACTION ctrl:5.3 77",
-                "gui: POST_CHAR ctrl:5.1 0 z", "core: AddKeyboardEvent 1 NOT_USED 0 true z \"\" 2 2 0");
+                "gui: POST_CHAR ctrl:5.1 0 z", "core: AddKeyboardEvent 1 NOT_USED 0 true z \"\" 2 2 0",
+                "gui: SET_VALUE ctrl:5.5 0 AB-5"); // typed at the mask character '-', the 5 goes to the next position
             Assert.DoesNotContain("gui: RICH_TEXT_ACTION ctrl:5.1 77", output);
         }
 

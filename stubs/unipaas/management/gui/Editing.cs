@@ -47,12 +47,18 @@ namespace com.torrimex.unipaas.management.gui
             }
         }
 
-        /// <summary>the characters as the positions from pos take them; null when one refuses its character</summary>
+        /// <summary>the characters as the positions from pos take them, mask characters put in between; null when
+        /// one refuses its character</summary>
         internal string validateChars(string text, int pos)
         {
             var taken = new StringBuilder();
             foreach (char chr in text)
+            {
+                // a character typed at a mask position goes to the next position that takes input
+                while (picIsMask(pos + taken.Length) && chr != _mask[pos + taken.Length])
+                    taken.Append(_mask[pos + taken.Length]);
                 taken.Append(validateChar(chr, pos + taken.Length));
+            }
             return taken.ToString().IndexOf('\0') < 0 ? taken.ToString() : null;
         }
     }
