@@ -110,19 +110,30 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void AParallelContextsFrameIsMappedOnTheMDIFrameAndBackAndActivatingAFormSwitchesContexts()
+        public void AParallelContextsFrameIsMappedOnTheMDIFrameAndActivatingAFormOfAnotherContextSwitchesToItsFrame()
         {
             string[] output = Run("OnContextCreation 2 N\nSetCurrentContextID 2\nOpenTask 2 @p.xml 1 0\nOpenForm 5 0 0\nInitMainProgramFormForParallelContext 5\n" +
-                                  "user activate form:5\nuser activate form:2\nCloseMainProgramFormForParallelContext 5\n", "MDIP",
-                                  "p.xml", "<xml><task id=\"5\" ctl=\"0\" main=\"Y\"><form window=\"MDIP\" title=\"P\" statusbar=\"1\"/></task></xml>");
+                                  "OpenTask 2 @c6.xml 5 5\nOpenForm 6 0 0\nUpdateStatusBar 2 6 1 hi N N\n" +
+                                  "user activate form:6\nuser activate form:2\nuser activate form:1\nCloseMainProgramFormForParallelContext 5\n", "MDIP",
+                                  "p.xml", "<xml><task id=\"5\" ctl=\"0\" main=\"Y\"><form window=\"MDIP\" title=\"P\" statusbar=\"2\"/>" +
+                                  "<menus><menu name=\"M\" public=\"m\"><entry name=\"E\" type=\"os_command\" command=\"x\"/></menu></menus></task></xml>",
+                                  "c6.xml", "<xml><task id=\"6\"><form window=\"MDIC\" title=\"C6\"/></task></xml>");
             output.Line("gui: CREATE_GUI_MG_FORM null form:5 MDIP P");
             Assert.Equal(new[] { "gui: UPDATE_CTRLS_MAP_ADD form:5 0 form:1", "gui: UPDATE_CTRLS_MAP_ADD statusbar:5 0 statusbar:1",
-                                 "gui: UPDATE_CTRLS_MAP_ADD pane:5.0 0 pane:1.0", "InitMainProgramFormForParallelContext -> done" }, output.Before("InitMain", 3));
-            output.Line("core: RaiseContextSwitchEvents 2 0");
-            output.Line("core: RaiseContextSwitchEvents 1 2");
-            Assert.Equal(new[] { "gui: UPDATE_CTRLS_MAP_REMOVE pane:5.0", "gui: UPDATE_CTRLS_MAP_REMOVE statusbar:5", "gui: UPDATE_CTRLS_MAP_REMOVE form:5",
+                                 "gui: UPDATE_CTRLS_MAP_ADD pane:5.0 0 pane:1.0", "gui: UPDATE_CTRLS_MAP_ADD pane:5.1 0 pane:1.1",
+                                 "InitMainProgramFormForParallelContext -> done" }, output.Before("InitMain", 4));
+            Assert.Equal(new[] { "gui: SET_TEXT pane:5.1 0 hi 0", "UpdateStatusBar -> done" }, output.Before("UpdateStatusBar", 1));
+            Assert.Equal(new[] { "gui: MAP_WIDGET form:5", "gui: MAP_WIDGET pane:5.0", "gui: MAP_WIDGET pane:5.1", "gui: MAP_WIDGET statusbar:5",
+                                 "gui: GET_FRAME_MENUS form:5", "gui: SET_TOOLBAR form:5 toolbar:5", "gui: GET_TOOLBAR form:5",
+                                 "gui: SET_TEXT pane:5.0 0 \"\" 0", "gui: SET_TEXT pane:5.1 0 hi 0", "core: RaiseContextSwitchEvents 2 0",
                                  "gui: MAP_WIDGET form:1", "gui: MAP_WIDGET pane:1.0", "gui: MAP_WIDGET pane:1.1", "gui: MAP_WIDGET statusbar:1",
-                                 "CloseMainProgramFormForParallelContext -> done" }, Last(output, 8));
+                                 "gui: GET_FRAME_MENUS form:1", "gui: GET_TOOLBAR form:1", "gui: SET_TEXT pane:1.0 0 \"\" 0", "gui: SET_TEXT pane:1.1 0 \"\" 0",
+                                 "core: RaiseContextSwitchEvents 1 2" }, output.Before("core: RaiseContextSwitchEvents 1 2", 18));
+            Assert.Equal(2, output.Count(l => l.StartsWith("core: RaiseContextSwitchEvents"))); // none for the frame of the foreground context
+            Assert.Equal(new[] { "gui: REMOVE_OLD_MENU_BAR null form:5 frameMenu menu:M true", "gui: REMOVE_MENU_TOOLBAR form:5 toolbar:5",
+                                 "gui: UPDATE_CTRLS_MAP_REMOVE pane:5.0", "gui: UPDATE_CTRLS_MAP_REMOVE pane:5.1", "gui: UPDATE_CTRLS_MAP_REMOVE statusbar:5",
+                                 "gui: UPDATE_CTRLS_MAP_REMOVE form:5", "gui: MAP_WIDGET form:1", "gui: MAP_WIDGET pane:1.0", "gui: MAP_WIDGET pane:1.1",
+                                 "gui: MAP_WIDGET statusbar:1", "CloseMainProgramFormForParallelContext -> done" }, Last(output, 11));
         }
     }
 }

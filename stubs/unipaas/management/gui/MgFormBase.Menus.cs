@@ -10,7 +10,7 @@ namespace com.torrimex.unipaas.management.gui
         internal MgFormBase _internalHelpForm;
 
         /// <summary>a frame's menu bar (an MgMenu); none for another form and while the context is modal</summary>
-        public object getPulldownMenu() { return IsSDIFrame || IsMDIFrame ? Manager.MenuManager.GetPulldownMenu(this) : null; }
+        public object getPulldownMenu() { return IsFrame ? Manager.MenuManager.GetPulldownMenu(this) : null; }
 
         public bool ShouldCreateToolbar { get { return getPulldownMenu() != null; } }
 

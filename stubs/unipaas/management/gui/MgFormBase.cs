@@ -136,6 +136,15 @@ namespace com.torrimex.unipaas.management.gui
         public bool IsSDIFrame { get { return _isFrame && ConcreteWindowType == WindowType.SDI_DOC; } }
         /// <summary>the application's MDI frame: a top-level MDI parent form</summary>
         public bool IsMDIFrame { get { return ConcreteWindowType == WindowType.MDIP && ParentForm == null; } }
+        /// <summary>an SDI or MDI frame, or its context's frame (a parallel context's is on the mediator form)</summary>
+        internal bool IsFrame
+        {
+            get
+            {
+                RuntimeContextBase context = _task != null ? Manager.GetRuntimeContext(_task.ContextID) : null;
+                return IsSDIFrame || IsMDIFrame || (context != null && context.FrameForm == this);
+            }
+        }
         public bool IsHelpWindow { get { return _isHelpWindow; } }
         public bool IsFloatingToolOrModal { get { return ConcreteWindowType == WindowType.MODAL || ConcreteWindowType == WindowType.FLOATING || ConcreteWindowType == WindowType.TOOL; } }
         public bool IsValidWindowTypeForWidowList { get { return !isSubForm() && !IsMDIFrame && !_isHelpWindow; } }
@@ -184,7 +193,7 @@ namespace com.torrimex.unipaas.management.gui
         public MgFormBase getTopMostFrameForm()
         {
             for (MgFormBase form = getTopMostForm(); form != null; form = form.ParentForm)
-                if (form.IsMDIFrame || form.IsSDIFrame)
+                if (form.IsFrame)
                     return form;
             return null;
         }

@@ -80,6 +80,7 @@ namespace com.torrimex.rte.gui
     internal void InitMainProgramFormForParallelContext()
     {
       ContextsManager.GetRuntimeContext(getTask().ContextID).FrameForm = this;
+      ContextsManager.GetRuntimeContext(getTask().ContextID).IsMDI = true;
       Commands.addAsync(CommandType.CREATE_GUI_MG_FORM, null, this, ConcreteWindowType, Title, false, false, false);
     }
 

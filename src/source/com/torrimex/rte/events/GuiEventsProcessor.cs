@@ -17,7 +17,7 @@ namespace com.torrimex.rte.events
 
     private void OnFormActivated(MgFormBase form)
     {
-      if (form.getTask() != null)
+      if (form.getTask() != null && ContextsManager.WillCauseContextSwitch(form.getTask().ContextID))
         ContextsManager.OnContextSwitch(form.getTask().ContextID);
     }
   }
