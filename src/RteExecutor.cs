@@ -2091,8 +2091,6 @@ namespace com.torrimex.rte {
             KeyboardItem keyboardItem = new KeyboardItem(keyCode, getModifier(modifierCode));
             MenuEntry menuEntry = null;
             var task = (Task)RTEmanager.TasksManager.GetTaskByID(taskID.ToString());
-            String destCtx = "";
-
             if (task == null)
                 return false;
 
@@ -2107,44 +2105,54 @@ namespace com.torrimex.rte {
 
             if (menuEntry != null)
             {
-                if (menuEntry is MenuEntryEvent && ((MenuEntryEvent)menuEntry).DestinationContext != null)
-                    destCtx = ((MenuEntryEvent)menuEntry).DestinationContext;
-
-                switch (((GuiMenuEntry) menuEntry).menuType())
-                {
-                    case GuiMenuEntry.MenuType.PROGRAM:
-                        MenuEntryProgram menuEntryProgram = (MenuEntryProgram)menuEntry;
-                        Int32 idx = menuEntryProgram.Idx;
-                        Int32 comp = menuEntryProgram.Comp;
-                        Int32 ctlIdx = menuEntryProgram.getParentMgMenu().CtlIdx;
-                        Char sourceContext = menuEntryProgram.SourceContext;
-                        Int32 returnCtxIdVee = menuEntryProgram.ReturnCtxIdVee;
-                        int[] mainProgVars = prepareParamList(menuEntryProgram.MainProgVars);
-                        RTEmanager.CoreExecutor.HandleProgramMenuSelection(task.ContextID, idx, comp, ctlIdx, mainProgVars, returnCtxIdVee, sourceContext, true, form);
-                        break;
-                    case GuiMenuEntry.MenuType.OS_COMMAND:
-                        MenuEntryOSCommand menuEntryOsCommand = (MenuEntryOSCommand)menuEntry;
-                        RTEmanager.CoreExecutor.HandleOSCommandMenuSelection(task.ContextID, menuEntryOsCommand.OsCommand, menuEntryOsCommand.Wait, (Int32)menuEntryOsCommand.Show, true);
-                        break;
-                    case GuiMenuEntry.MenuType.INTERNAL_EVENT:
-                        MenuEntryEvent menuEntryEvent = (MenuEntryEvent)menuEntry;
-                        RTEmanager.CoreExecutor.AddKeyboardEvent(task.ContextID, menuEntryEvent.KbdEvent.getModifier(), menuEntryEvent.KbdEvent.getKeyCode(), false, (char)0, destCtx, 0, 0, 0);
-                        break;
-                    case GuiMenuEntry.MenuType.USER_EVENT: 
-                        MenuEntryEvent userEntryEvent = (MenuEntryEvent)menuEntry;
-                        int[] userMainProgVars = prepareParamList(userEntryEvent.MainProgVars);
-                        RTEmanager.CoreExecutor.HandleUserEventMenuSelection(task.ContextID, userEntryEvent.UserEvtIdx, userEntryEvent.UserEvtCompIndex, 0, userMainProgVars, destCtx);
-                        break;
-                    case GuiMenuEntry.MenuType.TRIGGER_EVENT:
-                        MenuEntryEvent triggerEntryEvent = (MenuEntryEvent)menuEntry;
-                        int[] triggerMainProgVars = prepareParamList(triggerEntryEvent.MainProgVars);
-                        RTEmanager.CoreExecutor.HandleInternalEventMenuSelection(task.ContextID, triggerEntryEvent.InternalEvent, triggerMainProgVars, destCtx);
-                        break;
-                }
+                ExecuteMenuEntry(task, menuEntry, form, true);
                 if (!(menuEntry is MenuEntryEvent))
                     return false;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Hands a menu entry chosen by its accelerator (fromKeyboard) or clicked to the engine
+        /// </summary>
+        internal void ExecuteMenuEntry(Task task, MenuEntry menuEntry, MgForm form, bool fromKeyboard)
+        {
+            String destCtx = "";
+
+            if (menuEntry is MenuEntryEvent && ((MenuEntryEvent)menuEntry).DestinationContext != null)
+                destCtx = ((MenuEntryEvent)menuEntry).DestinationContext;
+
+            switch (((GuiMenuEntry) menuEntry).menuType())
+            {
+                case GuiMenuEntry.MenuType.PROGRAM:
+                    MenuEntryProgram menuEntryProgram = (MenuEntryProgram)menuEntry;
+                    Int32 idx = menuEntryProgram.Idx;
+                    Int32 comp = menuEntryProgram.Comp;
+                    Int32 ctlIdx = menuEntryProgram.getParentMgMenu().CtlIdx;
+                    Char sourceContext = menuEntryProgram.SourceContext;
+                    Int32 returnCtxIdVee = menuEntryProgram.ReturnCtxIdVee;
+                    int[] mainProgVars = prepareParamList(menuEntryProgram.MainProgVars);
+                    RTEmanager.CoreExecutor.HandleProgramMenuSelection(task.ContextID, idx, comp, ctlIdx, mainProgVars, returnCtxIdVee, sourceContext, fromKeyboard, form);
+                    break;
+                case GuiMenuEntry.MenuType.OS_COMMAND:
+                    MenuEntryOSCommand menuEntryOsCommand = (MenuEntryOSCommand)menuEntry;
+                    RTEmanager.CoreExecutor.HandleOSCommandMenuSelection(task.ContextID, menuEntryOsCommand.OsCommand, menuEntryOsCommand.Wait, (Int32)menuEntryOsCommand.Show, fromKeyboard);
+                    break;
+                case GuiMenuEntry.MenuType.INTERNAL_EVENT:
+                    MenuEntryEvent menuEntryEvent = (MenuEntryEvent)menuEntry;
+                    RTEmanager.CoreExecutor.AddKeyboardEvent(task.ContextID, menuEntryEvent.KbdEvent.getModifier(), menuEntryEvent.KbdEvent.getKeyCode(), false, (char)0, destCtx, 0, 0, 0);
+                    break;
+                case GuiMenuEntry.MenuType.USER_EVENT: 
+                    MenuEntryEvent userEntryEvent = (MenuEntryEvent)menuEntry;
+                    int[] userMainProgVars = prepareParamList(userEntryEvent.MainProgVars);
+                    RTEmanager.CoreExecutor.HandleUserEventMenuSelection(task.ContextID, userEntryEvent.UserEvtIdx, userEntryEvent.UserEvtCompIndex, 0, userMainProgVars, destCtx);
+                    break;
+                case GuiMenuEntry.MenuType.TRIGGER_EVENT:
+                    MenuEntryEvent triggerEntryEvent = (MenuEntryEvent)menuEntry;
+                    int[] triggerMainProgVars = prepareParamList(triggerEntryEvent.MainProgVars);
+                    RTEmanager.CoreExecutor.HandleInternalEventMenuSelection(task.ContextID, triggerEntryEvent.InternalEvent, triggerMainProgVars, destCtx);
+                    break;
+            }
         }
 
         internal void RefreshMenusText(double contextID)

@@ -112,5 +112,13 @@ namespace com.torrimex.rte.tests
                 "error: line 9: ArgumentException: nothing is dragged", "gui: BEGIN_DRAG ctrl:5.1 form:5 0 7",
                 "core: AddAction 1 5 2 2 -1 0 false true NONE false", "gui: SET_VALUE ctrl:5.2 0 AB7", "HandleDrop -> done");
         }
+
+        [Fact]
+        public void EventsOnTheOpenWideReachTheEngineAsItsParentControls()
+        {
+            Run("SetFocus 5 2 0 0 Y\nOnWide 5 N\nuser click wide:5 3\nuser key wide:5 NOT_USED 65 a\nuser internal wide:5 59 LOW\n",
+                "gui: OPEN_WIDE wide:5 ctrl:5.2 ?", "core: AddAction 1 5 2 3 -1 0 true true NONE false",
+                "core: AddKeyboardEvent 1 NOT_USED 65 true a \"\" 0 0 0", "core: AddAction 1 5 2 59 0 0 true true false");
+        }
     }
 }

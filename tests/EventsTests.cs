@@ -108,11 +108,12 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void ATimerRunsFromStartTillItsStopAndAnUnknownOneIsNotStopped()
+        public void ATimerTicksToTheEngineFromStartTillItsStopAndAnUnknownOneIsNotStopped()
         {
-            string[] output = Run("StartTimer 1 7 100\nStartTimer 1 8 200\nuser tick timer:1\nStopTimer 1 7\nStopTimer 1 7\nStopTimer 1 9\nuser tick timer:1\nuser tick timer:2\n");
-            Assert.Equal(new[] { "gui: RTETIMER_START timer:1", "gui: RTETIMER_START timer:2", "gui: TIMER_TICK timer:1", "gui: SET_TIMER_STATE timer:1", "gui: TIMER_TICK timer:2" },
-                         output.Where(l => l.Contains("TIMER")));
+            string[] output = Run("StartTimer 1 7 100\nStartTimer 2 7 200\nuser tick timer:1\nStopTimer 1 7\nStopTimer 1 7\nStopTimer 1 9\nuser tick timer:1\nuser tick timer:2\n");
+            Assert.Equal(new[] { "gui: RTETIMER_START timer:1", "gui: RTETIMER_START timer:2", "gui: TIMER_TICK timer:1", "core: AddTimerEvent 1 7",
+                                 "gui: SET_TIMER_STATE timer:1", "gui: TIMER_TICK timer:2", "core: AddTimerEvent 2 7" },
+                         output.Where(l => l.Contains("TIMER") || l.StartsWith("core:")));
         }
     }
 }

@@ -22,10 +22,11 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void InvokeUdpGoesToTheGuiThread()
+        public void InvokeUdpGoesToTheGuiThreadThatRunsItInTheEngineAndAnswersItsResult()
         {
-            string[] output = App.Run("InvokeUDPInGUIThread 4\n");
-            Assert.Equal(new[] { "gui: INVOKE_UDP 4", "InvokeUDPInGUIThread -> 0" }, output);
+            string[] output = App.Run("set UDP.4 7\nInvokeUDPInGUIThread 4\nInvokeUDPInGUIThread 5\n");
+            Assert.Equal(new[] { "gui: INVOKE_UDP 4", "core: InvokeUDP 4", "InvokeUDPInGUIThread -> 7",
+                                 "gui: INVOKE_UDP 5", "core: InvokeUDP 5", "InvokeUDPInGUIThread -> 0" }, output);
         }
 
         [Fact]

@@ -82,6 +82,18 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
+        public void EachClickedEntryKindReachesTheEngineNotFromTheKeyboard()
+        {
+            string[] output = Run("user menu 2 File\\Cust\nuser menu 2 File\\Pad\nuser menu 2 File\\Zoom\nuser menu 2 File\\Hello\nuser menu 2 File\\Print\n");
+            Assert.Equal(new[]
+            {
+                "core: HandleProgramMenuSelection 1 3 1 0 [1,-1] 2 C false form:1", "core: HandleOSCommandMenuSelection 1 pad.exe true 2 false",
+                "core: AddKeyboardEvent 1 ALT 115 false \\0 \"\" 0 0 0", "core: HandleUserEventMenuSelection 1 2 1 0 [-1] ctx",
+                "core: HandleInternalEventMenuSelection 1 17 null \"\""
+            }, output.Where(l => l.StartsWith("core:")));
+        }
+
+        [Fact]
         public void TheClickedEntryGivesItsPathAndActionEntriesFollowTheEngine()
         {
             string[] output = Run("user menu 2 File\\Hello\nEvalGetMenuPath 1 0 2\nuser menu 2 File\\No\nset ActionEnabled.17 Y\nRefreshPulldownMenuActions 2\n" +

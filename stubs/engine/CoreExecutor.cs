@@ -42,6 +42,7 @@ namespace com.torrimex.rte
             {
                 _script = ApplicationScript.Read(scriptPath);
                 _script.Configure(this);
+                Events.InvokeUDPEvent += InvokeUDP;
                 return true;
             }
             catch (Exception e)
@@ -183,6 +184,9 @@ namespace com.torrimex.rte
 
         internal void ResetDNFieldNullVal(long contextID, int ditIdx) { Core("ResetDNFieldNullVal", contextID, ditIdx); }
         internal void EnablePaste(long contextID, string taskTag, int ditIdx, bool enable) { Core("EnablePaste", contextID, taskTag, ditIdx, enable); }
+        internal void AddTimerEvent(long contextID, int timerHandle) { Core("AddTimerEvent", contextID, timerHandle); }
+        /// <summary>runs the context's user-defined procedure (on the GUI thread that calls it); its answer: `set UDP.CTX`</summary>
+        internal int InvokeUDP(double contextID) { Core("InvokeUDP", contextID); return GetInt("UDP." + contextID); }
         internal void RaiseContextSwitchEvents(long contextID, double oldContextID) { Core("RaiseContextSwitchEvents", contextID, oldContextID); }
         internal void ProcessDotNetEvent(long contextID, int taskID, int ditIdx, string eventName, int senderKey, int[] parametersKeys) { Core("ProcessDotNetEvent", contextID, taskID, ditIdx, eventName, senderKey, parametersKeys); }
 

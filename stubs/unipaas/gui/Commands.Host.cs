@@ -1,4 +1,5 @@
-// Stand-in for the maker's GUI commands for host services (Commands): the UDP call on the GUI thread, the file
+// Stand-in for the maker's GUI commands for host services (Commands): the UDP call on the GUI thread (handed
+// back to the engine through Events), the file
 // dialog, native windows, the print preview and the print dialog. Renderer and printer are not rebuilt: each
 // request is recorded as a gui: line and the window handles they give out come back.
 using System;
@@ -18,7 +19,7 @@ namespace com.torrimex.unipaas.gui
         public static int invokeUDP(double contextID)
         {
             Invoke("INVOKE_UDP", contextID);
-            return 0;
+            return Events.InvokeUDP(contextID);
         }
 
         /// <summary>answered by `user answer FILE…` (names in initialDir; no name: fileName; with multiSelect the

@@ -10,9 +10,7 @@ namespace com.torrimex.unipaas.gui
         /// the open wide); the caret ends after them</summary>
         private static void Do_type(string[] words)
         {
-            MgControlBase ctrl = words[1].StartsWith("wide:") ? Form("form:" + words[1].Substring(5)).getWideControl() : Control(words[1]);
-            if (ctrl == null)
-                throw new ArgumentException("no wide open on " + words[1]);
+            MgControlBase ctrl = Control(words[1]);
             ctrl.Text = string.Join("\n", words, 2, words.Length - 2);
             ctrl.Caret = ctrl.Text.Length;
             ctrl.ModifiedByUser = true;

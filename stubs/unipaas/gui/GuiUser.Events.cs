@@ -12,10 +12,10 @@ namespace com.torrimex.unipaas.gui
 {
     public static partial class GuiUser
     {
-        /// <summary>a control ctrl:TASK.N with its form, or a form form:TASK and no control</summary>
+        /// <summary>a control ctrl:TASK.N (or wide:TASK) with its form, or a form form:TASK and no control</summary>
         private static MgControlBase Target(string name, out MgFormBase form)
         {
-            MgControlBase ctrl = name.StartsWith("ctrl:") ? Control(name) : null;
+            MgControlBase ctrl = name.StartsWith("ctrl:") || name.StartsWith("wide:") ? Control(name) : null;
             form = ctrl != null ? ctrl.getForm() : Form(name);
             return ctrl;
         }
@@ -120,14 +120,17 @@ namespace com.torrimex.unipaas.gui
             Commands.Invoke("ENV", words[1], value is Encoding ? ((Encoding)value).WebName : value);
         }
 
-        /// <summary>user tick TIMER : a GUI timer ticks (gui: TIMER_TICK TIMER) while it runs</summary>
+        /// <summary>user tick TIMER : a GUI timer ticks (gui: TIMER_TICK TIMER) while it runs, raised through Events</summary>
         private static void Do_tick(string[] words)
         {
             MgTimer timer = MgTimer.ByName(words[1]);
             if (timer == null)
                 throw new ArgumentException("no timer " + words[1]);
             if (timer.Running)
+            {
                 Commands.Invoke("TIMER_TICK", timer);
+                Events.OnTimerTick(timer);
+            }
         }
     }
 }

@@ -8,7 +8,8 @@ namespace com.torrimex.unipaas.gui
 {
     public static partial class GuiUser
     {
-        /// <summary>user menu TASK PATH : clicks the entry at the path of the menu bar of the task's context's frame</summary>
+        /// <summary>user menu TASK PATH : clicks the entry at the path of the menu bar of the task's context's frame;
+        /// the selection is raised through Events</summary>
         private static void Do_menu(string[] words)
         {
             TaskBase task = Task(words[1]);
@@ -17,6 +18,7 @@ namespace com.torrimex.unipaas.gui
             if (entry == null)
                 throw new ArgumentException("no menu entry " + words[2]);
             Manager.GetRuntimeContext(task.ContextID).LastClickedMenuUid = entry.Uid;
+            Events.OnMenuSelection(entry, Manager.GetRuntimeContext(task.ContextID).FrameForm);
         }
     }
 }

@@ -55,11 +55,12 @@ namespace com.torrimex.unipaas.gui
             return form;
         }
 
-        /// <summary>a control by its name ctrl:TASK.N (N counted from 1 in the form's order)</summary>
+        /// <summary>a control by its name ctrl:TASK.N (N counted from 1 in the form's order), or wide:TASK the open wide</summary>
         internal static MgControlBase Control(string name)
         {
             int dot = name.LastIndexOf('.');
-            MgControlBase ctrl = name.StartsWith("ctrl:") && dot > 0 ? Form("form:" + name.Substring(5, dot - 5)).getCtrl(int.Parse(name.Substring(dot + 1)) - 1) : null;
+            MgControlBase ctrl = name.StartsWith("wide:") ? Form("form:" + name.Substring(5)).getWideControl()
+                               : name.StartsWith("ctrl:") && dot > 0 ? Form("form:" + name.Substring(5, dot - 5)).getCtrl(int.Parse(name.Substring(dot + 1)) - 1) : null;
             if (ctrl == null)
                 throw new ArgumentException("no control " + name);
             return ctrl;
