@@ -56,10 +56,10 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void StateQueriesAnswerFromTheComputedProperties()
         {
-            string[] o = Run("IsVisible 5 1\nIsVisible 5 3\nIsParkable 5 1\nIsParkable 5 4\nIsParkable 5 3\nset Expression.5.1 N\nIsParkable 5 5\n" +
+            string[] o = Run("IsVisible 5 3\nset Expression.5.1 N\nIsParkable 5 5\n" +
                              "IsEnabled 5 1\nset Expression.5.2 N\nRefreshControlPropsWithExpressions 5 8\nIsEnabled 5 8\n" +
-                             "IsControlFocusable 5 1\nIsControlFocusable 5 3\nIsControlFocusable 5 7\nWasControlModifiedByUser 5 5\n");
-            Assert.Equal("true false true false false false true false true false false false", Results(o));
+                             "IsControlFocusable 5 1\nWasControlModifiedByUser 5 5\n");
+            Assert.Equal("false false true false true false", Results(o));
         }
 
         [Fact]

@@ -40,18 +40,6 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void EvaluateOpcodeEvaluatesTheGuiOpcodeForTheTaskIntoTheResultValue()
-        {
-            string[] output = App.Run("set Expression.2.1 0\nOnContextCreation 1 N\nSetCurrentContextID 1\nOpenTask 1 @m.xml 0 0\nOpenTask 1 @t.xml 1 1\n" +
-                                      "EvaluateOpcode 2 1 exp:A:Hidden;N:0 2 exp:L:\nEvaluateOpcode 2 1 \"exp:A:Name  ;N:0\" 2 exp:L:\n" +
-                                      "EvaluateOpcode 2 2 exp:N:1 1 exp:U:\nEvaluateOpcode 2 9 exp:N:1 1 exp:U:\n",
-                                      "m.xml", "<xml><task id=\"1\" main=\"Y\"><form title=\"Shop\"/></task></xml>",
-                                      "t.xml", "<xml><task id=\"2\"><form><control type=\"text\" name=\"Name\"/><control type=\"button\" name=\"Hidden\" visible=\"exp:1\"/></form></task></xml>");
-            Assert.Equal(new[] { "1 expVals=A:Hidden;N:0 resVal=L:0", "1 expVals=A:Name  ;N:0 resVal=L:1", "1 expVals=N:1 resVal=U:Shop", "0 expVals=N:1 resVal=U:" },
-                         Results(output, "EvaluateOpcode"));
-        }
-
-        [Fact]
         public void MagicAndDotNetValuesConvertBothWays()
         {
             string[] output = App.Run(Start("none") + "ConvertNonDNTypeToDefaultDNType 0 exp:N:12.5 exp:E:0\nConvertDNTypeToNonDNType 0 exp:E:1 exp:A:\n" +

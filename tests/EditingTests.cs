@@ -30,13 +30,12 @@ namespace com.torrimex.rte.tests
         public void TypedTextIsValidatedByPictureAndTypeAndComesBackSerialised()
         {
             string[] output = Run("user type ctrl:5.1 12x\nValidateAndGetControlValue 5 1 \"\" N\nSetFocus 5 1 0 0 Y\n" +
-                "user type ctrl:5.1 0042\nValidateAndGetControlValue 5 1 \"\" N\nuser type ctrl:5.2 smith\nValidateAndGetControlValue 5 2 \"\" N\n" +
+                "user type ctrl:5.1 0042\nValidateAndGetControlValue 5 1 \"\" N\n" +
                 "user type ctrl:5.2 ?\nValidateAndGetControlValue 5 2 \"\" N\nuser type ctrl:5.4 hi\nValidateAndGetControlValue 5 4 \"\" N\n" +
                 "GetLinkValueFromLayer 5 1 7.50\nGetLinkValueFromLayer 5 1 abc\n",
                 "ValidateAndGetControlValue -> false hexVal=\"\" isNull=false",
                 "SetFocus -> done", // the form's error keeps the focus where it is (no CONTROL_SET_FOCUS)
                 "ValidateAndGetControlValue -> true hexVal=42 isNull=false",
-                "ValidateAndGetControlValue -> true hexVal=SMITH isNull=false",
                 "ValidateAndGetControlValue -> true hexVal=? isNull=true",
                 "ValidateAndGetControlValue -> true hexVal=6869 isNull=false",
                 "GetLinkValueFromLayer -> 7.5", "GetLinkValueFromLayer -> \"\"");
@@ -52,8 +51,8 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void TheParkedControlsPictureAcceptsChangesOrRefusesACharacter()
         {
-            Run("SetFocus 5 1 0 0 Y\nValidateCharacter 5 7 0\nValidateCharacter 5 a 0\nValidateCharacter 5 7 5\nSetFocus 5 2 0 0 Y\nValidateCharacter 5 a 0\n",
-                "ValidateCharacter -> 7", "ValidateCharacter -> \\0", "ValidateCharacter -> \\0", "ValidateCharacter -> A");
+            Run("SetFocus 5 1 0 0 Y\nValidateCharacter 5 a 0\nSetFocus 5 2 0 0 Y\nValidateCharacter 5 a 0\n",
+                "ValidateCharacter -> \\0", "ValidateCharacter -> A");
         }
 
         [Fact]

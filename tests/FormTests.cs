@@ -62,9 +62,10 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void AFormInASubformAreaIsNotBroughtToFrontWhenReactivated()
         {
-            string[] output = Run("OpenTask 1 @sub.xml 2 2\nOpenForm 3 2 1\nCloseTask 3 Y 2 Y\nOpenTask 1 @sub4.xml 2 2\nActivateOrphanForm 4 3\n", "SDI_DOC",
+            string[] output = Run("OpenTask 1 @sub.xml 2 2\nOpenForm 3 2 1\nCloseTask 3 Y 2 Y\nOpenTask 1 @sub4.xml 2 2\nActivateOrphanForm 4 3\nSetCaret 4 Y\nInvokeGuiCommangs\n", "SDI_DOC",
                                   "sub.xml", "<xml><task id=\"3\"><form title=\"Sub\"/></task></xml>", "sub4.xml", "<xml><task id=\"4\"><form title=\"Sub\"/></task></xml>");
             Assert.DoesNotContain("gui: BRING_WINDOW_TO_FRONT form:3", output);
+            output.Line("gui: SET_CARET form:2 true"); // task 4 has the orphan form, in its parent's subform area
         }
 
         [Fact]

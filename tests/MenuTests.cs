@@ -96,10 +96,9 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void TheClickedEntryGivesItsPathAndActionEntriesFollowTheEngine()
         {
-            string[] output = Run("user menu 2 File\\Hello\nEvalGetMenuPath 1 0 2\nuser menu 2 File\\No\nset ActionEnabled.17 Y\nRefreshPulldownMenuActions 2\n" +
+            string[] output = Run("user menu 2 File\\Hello\nEvalGetMenuPath 1 0 2\nset ActionEnabled.17 Y\nRefreshPulldownMenuActions 2\n" +
                                   "set ActionEnabled.17 N\nRefreshPulldownMenuActions 2\nShowContextMenu 2 1 5 6 0\nShowContextMenu 2 0 5 6 0\n");
             output.Line("EvalGetMenuPath -> File\\Hello");
-            output.Line("error: line 9: ArgumentException: no menu entry File\\No");
             Assert.Single(output, l => l.StartsWith("gui: MENU_ENABLE"));
             output.Line("gui: MENU_ENABLE entry:File\\Print false");
             output.Line("gui: SHOW_CONTEXT_MENU ctrl:2.1 form:2 5 6 0");

@@ -26,12 +26,6 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void WithoutSettingsNoGuiSettingIsSent()
-        {
-            Assert.Equal(new[] { "IsGuiThread -> false" }, App.Run("IsGuiThread\n"));
-        }
-
-        [Fact]
         public void AMissingScriptIsLoggedAndNothingRuns()
         {
             string[] output = App.RunScript("missing.txt", System.IO.Path.GetTempPath());

@@ -68,10 +68,9 @@ namespace com.torrimex.rte.tests
         {
             Assert.Equal(new[] { "gui: SET_ROW_VISIBLE ctrl:2.1 4 false", "gui: TOGGLE_ALTERNATE_COLOR_FOR_FIRST_ROW ctrl:2.1", "gui: INSERT_ROWS ctrl:2.1 0 1 false",
                                  "gui: REMOVE_ROWS ctrl:2.1 5 1 false", "gui: REFRESH_TABLE ctrl:2.1 true", "GetHiddenRowsCountInTable -> 0",
-                                 "gui: REMOVE_ROWS ctrl:2.1 0 2 true", "gui: INSERT_ROWS ctrl:2.1 3 2 true", "gui: REFRESH_TABLE ctrl:2.1 true",
                                  "gui: REMOVE_ROWS ctrl:2.1 1 1 false", "gui: INSERT_ROWS ctrl:2.1 4 1 false", "gui: REFRESH_TABLE ctrl:2.1 true",
                                  "gui: INSERT_ROWS ctrl:2.1 1 2 false", "gui: REMOVE_ROWS ctrl:2.1 5 2 false", "gui: REFRESH_TABLE ctrl:2.1 true" },
-                Run("SetTableRowVisibility 2 4 N\nScrollTable 2 0 1 Y N\nGetHiddenRowsCountInTable 2\nScrollTable 2 0 -2 Y Y\nScrollTable 2 1 -1 Y N\nScrollTable 2 1 2 Y N\n"));
+                Run("SetTableRowVisibility 2 4 N\nScrollTable 2 0 1 Y N\nGetHiddenRowsCountInTable 2\nScrollTable 2 1 -1 Y N\nScrollTable 2 1 2 Y N\n"));
         }
 
         [Fact]

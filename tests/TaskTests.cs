@@ -63,13 +63,15 @@ namespace com.torrimex.rte.tests
         }
 
         [Fact]
-        public void TheTaskTreeTheEngineWasGivenAnswersDepthContextTaskAndAncestors()
+        public void GuiOpcodesAnswerFromTheFormsAndTheTaskTreeTheEngineWasGiven()
         {
-            string[] output = Run("OpenForm 2 0 0\nOpenTask 1 @g.xml 2 2\nEvaluateOpcode 3 3 0 0 exp:N:\nEvaluateOpcode 3 4 0 0 exp:U:\nEvaluateOpcode 3 2 exp:N:2 1 exp:U:\n",
-                                  "g.xml", "<xml><task id=\"3\"></task></xml>");
-            output.Line("EvaluateOpcode -> 1 resVal=N:2");
-            output.Line("EvaluateOpcode -> 1 resVal=U:Child");
-            output.Line("EvaluateOpcode -> 1 expVals=N:2 resVal=U:App");
+            string[] output = Run("set Expression.3.1 0\nOpenForm 2 0 0\nOpenTask 1 @g.xml 2 2\nEvaluateOpcode 3 1 exp:A:Hidden;N:0 2 exp:L:\n" +
+                                  "EvaluateOpcode 3 1 \"exp:A:Name  ;N:0\" 2 exp:L:\nEvaluateOpcode 3 3 0 0 exp:N:\nEvaluateOpcode 3 4 0 0 exp:U:\n" +
+                                  "EvaluateOpcode 3 2 exp:N:2 1 exp:U:\nEvaluateOpcode 3 9 exp:N:1 1 exp:U:\n",
+                                  "g.xml", "<xml><task id=\"3\"><form><control type=\"text\" name=\"Name\"/><control type=\"button\" name=\"Hidden\" visible=\"exp:1\"/></form></task></xml>");
+            Assert.Equal(new[] { "EvaluateOpcode -> 1 expVals=A:Hidden;N:0 resVal=L:0", "EvaluateOpcode -> 1 expVals=A:Name  ;N:0 resVal=L:1",
+                                 "EvaluateOpcode -> 1 resVal=N:2", "EvaluateOpcode -> 1 resVal=U:Child", "EvaluateOpcode -> 1 expVals=N:2 resVal=U:App",
+                                 "EvaluateOpcode -> 0 expVals=N:1 resVal=U:" }, output.Where(l => l.StartsWith("EvaluateOpcode")));
         }
 
         [Fact]

@@ -50,14 +50,10 @@ namespace com.torrimex.unipaas.gui
     public class ImeParam
     {
         public int Msg { get; private set; }
-        public int WParam { get; private set; }
-        public int LParam { get; private set; }
 
-        public ImeParam(int msg, int wParam, int lParam)
+        public ImeParam(int msg)
         {
             Msg = msg;
-            WParam = wParam;
-            LParam = lParam;
         }
 
         public override string ToString() { return "ime:" + Msg; }
@@ -104,12 +100,10 @@ namespace com.torrimex.unipaas.gui
         private static readonly List<MgTimer> _timers = new List<MgTimer>();
         private readonly string _name;
 
-        public int Interval { get; private set; }
         internal bool Running { get; set; }
 
         public MgTimer(int interval)
         {
-            Interval = interval;
             lock (_timers)
             {
                 _timers.Add(this);

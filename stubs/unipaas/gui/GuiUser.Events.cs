@@ -28,7 +28,7 @@ namespace com.torrimex.unipaas.gui
             MgControlBase ctrl = Target(words[1], out form);
             string text = words.Length > 4 && words[4] != "null" ? words[4] : null;
             int start = words.Length > 6 ? int.Parse(words[5]) : 0, end = words.Length > 6 ? int.Parse(words[6]) : 0;
-            ImeParam ime = words.Length > 7 ? new ImeParam(int.Parse(words[7]), 0, 0) : null;
+            ImeParam ime = words.Length > 7 ? new ImeParam(int.Parse(words[7])) : null;
             Manager.EventsManager.AddKeyboardEvent(form, ctrl, (Modifiers)Enum.Parse(typeof(Modifiers), words[2]), int.Parse(words[3]),
                                                    start, end, text, ime, text != null, null, 0);
         }

@@ -10,7 +10,6 @@ namespace com.torrimex.unipaas.management.data
     {
         public int Id { get; internal set; }
         public StorageAttribute Type { get; internal set; }
-        public bool IsVector { get; internal set; }
         public string[] DisplayValues { get; internal set; }
         public string[] LinkValues { get; internal set; }
         public bool[] NullFlags { get; internal set; }
@@ -22,7 +21,7 @@ namespace com.torrimex.unipaas.management.data
     {
         public abstract DcValues Build();
 
-        protected DcValues CreateDcValues(bool isVector) { return new DcValues { IsVector = isVector }; }
+        protected DcValues CreateDcValues(bool isVector) { return new DcValues(); }
         protected void SetId(DcValues dcValues, int id) { dcValues.Id = id; }
         protected void SetType(DcValues dcValues, StorageAttribute type) { dcValues.Type = type; }
         protected void SetDisplayValues(DcValues dcValues, string[] values) { dcValues.DisplayValues = values; }

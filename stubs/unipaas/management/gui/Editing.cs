@@ -27,7 +27,6 @@ namespace com.torrimex.unipaas.management.gui
         }
 
         public StorageAttribute getAttr() { return _type; }
-        public int getMaskLength() { return _mask.Length; }
 
         public bool picIsMask(int pos) { return pos < _mask.Length && "XA#U".IndexOf(_mask[pos]) < 0; }
 

@@ -32,8 +32,6 @@ namespace com.torrimex.unipaas.management.tasks
         public MgControlBase CurrentEditingControl { get; set; }
         public bool IsBlockingBatch { get; private set; }
         public string IconFileName { get; private set; }
-        public char Mode { get; private set; }
-        public bool ActiveHighlightRowState { get; private set; }
 
         protected TaskBase()
         {
@@ -56,7 +54,6 @@ namespace com.torrimex.unipaas.management.tasks
 
         public void SetActiveHighlightRowState(bool state)
         {
-            ActiveHighlightRowState = state;
             if (Form != null)
                 Form.SetActiveRowState(state);
         }
@@ -64,7 +61,6 @@ namespace com.torrimex.unipaas.management.tasks
         /// <summary>the task's mode (the engine's letter); the flow monitor gets the change</summary>
         public void setMode(char mode)
         {
-            Mode = mode;
             if (Manager.FlowMonitor != null)
                 Manager.FlowMonitor.addTaskCngMode(ContextID, mode);
         }

@@ -3,7 +3,6 @@ using com.torrimex.rte.tasks;
 using com.torrimex.unipaas;
 using com.torrimex.unipaas.gui;
 using com.torrimex.unipaas.management.gui;
-using com.torrimex.unipaas.management.tasks;
 using com.torrimex.util;
 
 namespace com.torrimex.rte.gui
@@ -15,16 +14,6 @@ namespace com.torrimex.rte.gui
   {
     internal MgForm()
     {
-    }
-
-    public override MgControlBase ConstructMgControl()
-    {
-      return new MgControl();
-    }
-
-    public override MgControlBase ConstructMgControl(MgControlType type, TaskBase task, int parentControl)
-    {
-      return new MgControl(type, task, parentControl);
     }
 
     protected override MgControlBase ConstructMgControl(MgControlType type, MgFormBase parentMgForm, int parentControlIdx)
