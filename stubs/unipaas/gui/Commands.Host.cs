@@ -1,7 +1,7 @@
 // Stand-in for the maker's GUI commands for host services (Commands): the UDP call on the GUI thread (handed
-// back to the engine through Events), the file
-// dialog, native windows, the print preview and the print dialog. Renderer and printer are not rebuilt: each
-// request is recorded as a gui: line and the window handles they give out come back.
+// back to the engine through Events), the file dialog, native windows, the print preview and the print dialog.
+// Renderer and printer are not rebuilt: each request is recorded as a gui: line and the window handles they
+// give out come back.
 using System;
 using System.Collections.Generic;
 using System.IO;

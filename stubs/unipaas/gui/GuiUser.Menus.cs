@@ -1,6 +1,7 @@
 // Stand-in for the person at the screen, menus part: clicking an entry of a frame's menu bar.
 using System;
 using System.Linq;
+using com.torrimex.unipaas.management;
 using com.torrimex.unipaas.management.gui;
 using com.torrimex.unipaas.management.tasks;
 
@@ -17,8 +18,9 @@ namespace com.torrimex.unipaas.gui
             MenuEntry entry = menu != null ? menu.All(true).FirstOrDefault(e => e.Path == words[2]) : null;
             if (entry == null)
                 throw new ArgumentException("no menu entry " + words[2]);
-            Manager.GetRuntimeContext(task.ContextID).LastClickedMenuUid = entry.Uid;
-            Events.OnMenuSelection(entry, Manager.GetRuntimeContext(task.ContextID).FrameForm);
+            RuntimeContextBase context = Manager.GetRuntimeContext(task.ContextID);
+            context.LastClickedMenuUid = entry.Uid;
+            Events.OnMenuSelection(entry, context.FrameForm);
         }
     }
 }

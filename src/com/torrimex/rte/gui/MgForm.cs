@@ -68,8 +68,9 @@ namespace com.torrimex.rte.gui
     /// </summary>
     internal void InitMainProgramFormForParallelContext()
     {
-      ContextsManager.GetRuntimeContext(getTask().ContextID).FrameForm = this;
-      ContextsManager.GetRuntimeContext(getTask().ContextID).IsMDI = true;
+      RuntimeContext context = ContextsManager.GetRuntimeContext(getTask().ContextID);
+      context.FrameForm = this;
+      context.IsMDI = true;
       Commands.addAsync(CommandType.CREATE_GUI_MG_FORM, null, this, ConcreteWindowType, Title, false, false, false);
     }
 
