@@ -283,7 +283,7 @@ namespace com.torrimex.rte {
                     ctrl.refreshDefaultButton();
                 }
 
-                bool focusNeedsToBeSet = ctrl != lastParkedCtrl && !ctrlForm.ErrorOccured;
+                bool focusNeedsToBeSet = ctrl != lastParkedCtrl || ctrlForm.ErrorOccured;
                 
                 // error has been set on some control on this form, so this time focus needs to be set
                 if (ctrlForm.ErrorOccured)
@@ -659,7 +659,7 @@ namespace com.torrimex.rte {
                         mgVal = ctrl.getMgValue(ctrlVal);
                     else
                         mgVal = ctrl.getMgValue(valDetails.getDispValue());
-                    Boolean isLong = ctrl.getField().getType() == StorageAttribute.BLOB;
+                    Boolean isLong = ctrl.getField().getType() == StorageAttribute.BLOB || ctrl.getField().getType() == StorageAttribute.BLOB_VECTOR;
                     hexVal = RecordUtils.serializeItemVal(mgVal, ctrl.getField().getType(), StorageAttribute.NONE, isLong);
                 }
             }
@@ -1901,6 +1901,7 @@ namespace com.torrimex.rte {
                 ExpVal tgtExpVal = new ExpVal(magicType, false, magicTypeValue);
 
                 managedExpVal.attr = Convert.ToSByte(tgtExpVal.Attr);
+                managedExpVal.data = IntPtr.Zero;
 
                 Int32 expLen = RteExpressionEvaluator.ConvertExpValToManagedExpVal(tgtExpVal, ref managedExpVal);
 

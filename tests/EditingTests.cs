@@ -29,17 +29,16 @@ namespace com.torrimex.rte.tests
         [Fact]
         public void TypedTextIsValidatedByPictureAndTypeAndComesBackSerialised()
         {
-            string[] output = Run("user type ctrl:5.1 12x\nValidateAndGetControlValue 5 1 \"\" N\nSetFocus 5 1 0 0 Y\n" +
+            Run("SetFocus 5 1 0 0 Y\nuser type ctrl:5.1 12x\nValidateAndGetControlValue 5 1 \"\" N\nSetFocus 5 1 0 0 Y\n" +
                 "user type ctrl:5.1 0042\nValidateAndGetControlValue 5 1 \"\" N\n" +
                 "user type ctrl:5.2 ?\nValidateAndGetControlValue 5 2 \"\" N\nuser type ctrl:5.4 hi\nValidateAndGetControlValue 5 4 \"\" N\n" +
                 "GetLinkValueFromLayer 5 1 7.50\nGetLinkValueFromLayer 5 1 abc\n",
                 "ValidateAndGetControlValue -> false hexVal=\"\" isNull=false",
-                "SetFocus -> done", // the form's error keeps the focus where it is (no CONTROL_SET_FOCUS)
+                "gui: CONTROL_SET_FOCUS ctrl:5.1 0 1", "SetFocus -> done", // the form's error sets the focus on the parked control again
                 "ValidateAndGetControlValue -> true hexVal=42 isNull=false",
                 "ValidateAndGetControlValue -> true hexVal=? isNull=true",
                 "ValidateAndGetControlValue -> true hexVal=6869 isNull=false",
                 "GetLinkValueFromLayer -> 7.5", "GetLinkValueFromLayer -> \"\"");
-            Assert.DoesNotContain("gui: CONTROL_SET_FOCUS ctrl:5.1 0 1", output);
         }
 
         [Fact]

@@ -41,11 +41,12 @@ namespace com.torrimex.rte.tests
         const string Answer = "<?xml version=\"1.0\" encoding=\"utf-16\"?><Answer><Count>";
 
         [Fact]
-        public void ReadSendsTheColumnsAndRangesToTheProxyCreatedWithTheEndpointAndKeptPerClass()
+        public void ReadSendsTheColumnsAndRangesToTheProxyCreatedWithTheEndpointAndKeptPerEndpoint()
         {
             string read = "<Read>" + DB + "<Columns><string>Id</string><string>City</string></Columns><Ranges><Id><Min>2</Min><Max>3</Max></Id></Ranges></Read>";
             string[] output = Run(Request("Read", read, "Oslo") + Request("Read", read));
-            Assert.Equal(new[] { Answer + "1</Count><Rows><Customer><Id>3</Id><City>Oslo</City></Customer></Rows></Answer>" }, output.Distinct());
+            Assert.Equal(new[] { Answer + "1</Count><Rows><Customer><Id>3</Id><City>Oslo</City></Customer></Rows></Answer>",
+                                 Answer + "2</Count><Rows><Customer><Id>2</Id><City>Rome</City></Customer><Customer><Id>3</Id><City>Oslo</City></Customer></Rows></Answer>" }, output);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace com.torrimex.rte.tests
     public class TaskTests
     {
         const string Main = "<xml><task id=\"1\" ctl=\"0\" main=\"Y\"><form window=\"SDI_DOC\" frame=\"Y\" title=\"App\" statusbar=\"2\"/></task></xml>";
-        const string Child = "<xml><task id=\"2\"><field name=\"Name\" type=\"A\" size=\"10\" null_display=\"(none)\"/>" +
+        const string Child = "<?xml version=\"1.0\"?><xml><recompute status=\"N\"/><task id=\"2\"><field name=\"Name\" type=\"A\" size=\"10\" null_display=\"(none)\"/>" +
                              "<field name=\"On\" type=\"L\" size=\"1\" default=\"0\"/><form window=\"MODAL\" title=\"Child\">" +
                              "<control type=\"label\" text=\"Name\"/><control type=\"text\" field=\"1\"/><control type=\"checkbox\" field=\"2\"/></form></task></xml>";
         const string Start = "OnContextCreation 1 N\nSetCurrentContextID 1\nOpenTask 1 @main.xml 0 0\nOpenForm 1 0 0\nOpenTask 1 @child.xml 1 1\n";

@@ -32,7 +32,7 @@ namespace com.torrimex.rte.com.torrimex.rte.dotnet {
             Byte[] assemblyContentBytes;
             assemblyContentBytes = new Byte[contentLength];
 
-            Marshal.Copy(ptrAssemblyContents, assemblyContentBytes, 0, contentLength - 1);
+            Marshal.Copy(ptrAssemblyContents, assemblyContentBytes, 0, contentLength);
             ReflectionServices.AddAssembly(assemblyName, assemblyContentBytes, isGuiThreadExecution);
 
             if (!dnSnippetAssemblies.Contains(assemblyName))

@@ -83,6 +83,9 @@ namespace com.torrimex.rte.gateway {
             } catch {
                 throw new Exception("Method <" + methodName + "> not found in " + wcfClientProxy);
             }
+            if (methodInfo == null) {
+                throw new Exception("Method <" + methodName + "> not found in " + wcfClientProxy);
+            }
 
             return (String)ReflectionServices.InvokeMethod(methodInfo, wcfClientProxy, new Object[] { xmlRequest }, false);
         }

@@ -23,7 +23,7 @@ namespace com.torrimex.rte.util
 
                 if (typeCode == TypeCode.Object)
                 { // custom object
-                    Marshal.StructureToPtr(array.GetValue(i), new IntPtr(rRoot.ToInt64() + ((i * lTypeSize))), true);
+                    Marshal.StructureToPtr(array.GetValue(i), new IntPtr(rRoot.ToInt64() + ((i * lTypeSize))), false);
                 }
                 else if (typeCode == TypeCode.Int32)
                 {

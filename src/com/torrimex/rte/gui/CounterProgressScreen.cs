@@ -159,6 +159,7 @@ namespace com.torrimex.rte.gui
     internal static void CloseScreen(int screenID)
     {
       CounterProgressScreenTable[screenID].Close();
+      CounterProgressScreenTable.Remove(screenID);
     }
   } // CounterProgressScreenManager
 } // com.torrimex.rte.gui

@@ -164,7 +164,8 @@ namespace com.torrimex.rte.tasks
     {
       Task task = null;
       if (id != null)
-        _tasksCollection.TryGetValue(id, out task);
+        lock (_tasksCollectionLock)
+          _tasksCollection.TryGetValue(id, out task);
 
       return task;
     }
@@ -229,8 +230,11 @@ namespace com.torrimex.rte.tasks
           // continue until end of tag - </recompute>
           // for example: <recompute status="N"/>
           parser.setCurrIndex(parser.getXMLdata().IndexOf(">", parser.getCurrIndex()) + 1);
-          parser.setCurrIndex(parser.getXMLdata().IndexOf("/recompute", parser.getCurrIndex()) + 1);
-          parser.setCurrIndex(parser.getXMLdata().IndexOf(">", parser.getCurrIndex()) + 1);
+          if (parser.getXMLdata()[parser.getCurrIndex() - 2] != '/')
+          {
+            parser.setCurrIndex(parser.getXMLdata().IndexOf("/recompute", parser.getCurrIndex()) + 1);
+            parser.setCurrIndex(parser.getXMLdata().IndexOf(">", parser.getCurrIndex()) + 1);
+          }
           break;
         default:
           if (currTagName.Equals("/task"))
@@ -241,6 +245,7 @@ namespace com.torrimex.rte.tasks
           else
           {
             RTEmanager.CoreExecutor.WriteExceptionToLog(Manager.GetCurrentContextID(), "Tag " + currTagName + " was not processed");
+            parser.setCurrIndex2EndOfTag();
           }
 
           break;
@@ -482,10 +487,10 @@ namespace com.torrimex.rte.tasks
     {
       List<MgFormBase> mgFormList = new List<MgFormBase>();
       // Get the collection of values into List and iterate to get MgForms
-      Dictionary<string, Task>.ValueCollection taskCollection;
+      List<Task> taskCollection;
       lock (_tasksCollectionLock)
       {
-        taskCollection = _tasksCollection.Values;
+        taskCollection = new List<Task>(_tasksCollection.Values);
       }
       foreach (Task task in taskCollection)
       {

@@ -66,7 +66,8 @@ using global::com.torrimex.unipaas;
 
     private object CreateOrGetWcfClientProxy(int assemblyHashCode, String className, String wcfConfigurationElementName)
     {
-      object wcfClientProxy = _wcfClientProxyCollection.ContainsKey(className) ? _wcfClientProxyCollection[className] : null;
+      String proxyKey = assemblyHashCode + "/" + className + "/" + wcfConfigurationElementName;
+      object wcfClientProxy = _wcfClientProxyCollection.ContainsKey(proxyKey) ? _wcfClientProxyCollection[proxyKey] : null;
 
       if (wcfClientProxy == null)
       {
@@ -89,7 +90,7 @@ using global::com.torrimex.unipaas;
           wcfClientProxy = ReflectionServices.CreateInstance(type, constructorInfo, new object[] { wcfConfigurationElementName });
         }
 
-        _wcfClientProxyCollection.Add(className, wcfClientProxy);
+        _wcfClientProxyCollection.Add(proxyKey, wcfClientProxy);
       }
 
       return wcfClientProxy;
