@@ -21,7 +21,6 @@ using com.torrimex.unipaas.management.exp.value;
 using com.torrimex.unipaas.management.tasks;
 using com.torrimex.unipaas.bl;
 using com.torrimex.unipaas.dotnet;
-using com.torrimex.rte.com.torrimex.rte.dotnet;
 using DNManager = com.torrimex.rte.dotnet.DNManager;
 using SharedTypes_Managed;
 

@@ -10,10 +10,11 @@ using com.torrimex.rte.util;
 using com.torrimex.unipaas.management.exp;
 using com.torrimex.rte.exp;
 using com.torrimex.util;
+using UnipaasDNManager = com.torrimex.unipaas.dotnet.DNManager;
 
 
 
-namespace com.torrimex.rte.com.torrimex.rte.dotnet {
+namespace com.torrimex.rte.dotnet {
     class DNSnippetManager {
         static List<string> dnSnippetAssemblies = new List<string>();
 
@@ -142,8 +143,8 @@ namespace com.torrimex.rte.com.torrimex.rte.dotnet {
         }
 
         private static int AddDotNetObjectToCollection(object dnObject) {
-            int snippetObjectCollectionKey = DNManager.getInstance().DNObjectsCollection.CreateEntry(null);
-            DNManager.getInstance().DNObjectsCollection.Update(snippetObjectCollectionKey, dnObject);
+            int snippetObjectCollectionKey = UnipaasDNManager.getInstance().DNObjectsCollection.CreateEntry(null);
+            UnipaasDNManager.getInstance().DNObjectsCollection.Update(snippetObjectCollectionKey, dnObject);
             return snippetObjectCollectionKey;
         }
 

@@ -117,7 +117,7 @@ namespace com.torrimex.rte
 
         // when a context becomes active, we make a snapshot of how it's real controls should look like (WinForms widgets). 
         // if they were changed by other contexts, we modify them here
-        global::com.torrimex.unipaas.management.gui.MgFormBase frameForm = runtimeContext.FrameForm;
+        com.torrimex.unipaas.management.gui.MgFormBase frameForm = runtimeContext.FrameForm;
 
         if (runtimeContext.IsSDI && runtimeContext.LastFocusedTask != null
             && runtimeContext.LastFocusedTask.getTopMostForm() != null

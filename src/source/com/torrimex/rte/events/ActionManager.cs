@@ -4,8 +4,8 @@ using com.torrimex.unipaas.management.tasks;
 
 namespace com.torrimex.rte.events
 {
-  using global::com.torrimex.unipaas.management.events;
-  using global::com.torrimex.rte.tasks;
+  using com.torrimex.unipaas.management.events;
+  using com.torrimex.rte.tasks;
 
   class ActionManager : IActionManager
   {

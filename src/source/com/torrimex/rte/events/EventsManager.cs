@@ -52,7 +52,7 @@ namespace com.torrimex.rte.events
         selectedIndex = int.Parse(suggestedValue);
 
         //If Radio button then add selected index of the radio along with the key code
-        if (ctrl.Type != global::com.torrimex.util.MgControlType.CTRL_TYPE_RADIO)
+        if (ctrl.Type != com.torrimex.util.MgControlType.CTRL_TYPE_RADIO)
         {
             code = EVENT_CODE_CHGVAL;
             //Item is selected from combo or list box and cell is modified from editor

@@ -7,8 +7,8 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using global::com.torrimex.unipaas;
-  using global::com.torrimex.unipaas.util;
+using com.torrimex.unipaas;
+  using com.torrimex.unipaas.util;
 
   internal class WebsGWInvoker
   {
