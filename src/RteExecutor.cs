@@ -177,7 +177,7 @@ namespace com.torrimex.rte {
         }
 
         internal bool ContextSetFocus(double contextID) {
-            bool floatingCall = false;
+            bool result = false;
             RuntimeContext rtCtx = ContextsManager.GetRuntimeContext((long)contextID);
             if (rtCtx != null)
             {
@@ -192,9 +192,9 @@ namespace com.torrimex.rte {
                     Commands.addAsync(CommandType.UNIMGFORM_SETFOCUS, frm, true);
                     Commands.beginInvoke();
                 }
-                floatingCall = true;
+                result = true;
             }
-            return floatingCall;
+            return result;
         }
 
         internal void InvokeGuiCommangs() {
@@ -572,12 +572,12 @@ namespace com.torrimex.rte {
        }
 
        internal bool OnWide(int  taskID, Boolean forceClose) {
-            bool floatingCall = false;
+            bool result = false;
             MgControlBase lastParkedCtrl = RTEmanager.TasksManager.GetTaskByID(taskID).getLastParkedCtrl();
             if (lastParkedCtrl != null) {
-                floatingCall = lastParkedCtrl.onWide(forceClose);
+                result = lastParkedCtrl.onWide(forceClose);
             }
-            return floatingCall;
+            return result;
         }
 
         internal void OnAutoWideModeCheck(int taskID, int ditIdx, int actionCode)
@@ -595,7 +595,7 @@ namespace com.torrimex.rte {
         }
 
         internal Boolean OpenFormDesigner(int taskID, Boolean adminMode) {
-            bool floatingCall = false;
+            bool result = false;
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
             if (task != null)
             {
@@ -603,10 +603,10 @@ namespace com.torrimex.rte {
                 if (ctrlForm != null)
                 {
                     Commands.OpenFormDesigner(ctrlForm.getTopMostForm(), adminMode);
-                    floatingCall = true;
+                    result = true;
                 }
             }
-            return floatingCall;
+            return result;
         }
 
         internal void ComputeAndRefreshControlValue(int taskID, int ditIdx) {
@@ -688,12 +688,12 @@ namespace com.torrimex.rte {
 
         internal bool IsVisible(int taskID, int ditIdx)
         {
-            bool floatingCall = false;
+            bool result = false;
             MgControlBase ctrl = RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx - 1);
             if (ctrl != null)
-                floatingCall = ctrl.isVisible();
+                result = ctrl.isVisible();
 
-            return floatingCall;
+            return result;
         }
 
         /// <summary>
@@ -1556,9 +1556,9 @@ namespace com.torrimex.rte {
             return result;
         }
 
-        internal Int32 CreateDNMemberInfo(Int32 obj)
+        internal Int32 CreateDNMemberInfo(Int32 objectHandle)
         {
-            return DNManager.CreateDNMemberInfo(obj);
+            return DNManager.CreateDNMemberInfo(objectHandle);
         }
 
         internal void RemoveDNMemberInfo(Int32 dnMemberInfoCollectionkey)
@@ -1762,7 +1762,7 @@ namespace com.torrimex.rte {
 
         private Boolean ShowAuthenticationDialog(String userName, String applicationName)
         {
-            Boolean valid = true;
+            Boolean authenticated = false;
 
             AuthenticationDialogHandler authenDialog = new AuthenticationDialogHandler(userName, applicationName, String.Empty);
             if (Manager.Environment.Language == 'H' &&
@@ -1777,7 +1777,7 @@ namespace com.torrimex.rte {
                 Boolean isValidCredentials = RTEmanager.CoreExecutor.Authenticate(credentials.Username, credentials.Password);
                 if (isValidCredentials)
                 {
-                    valid = false;
+                    authenticated = true;
                     break;
                 }
                 else
@@ -1791,7 +1791,7 @@ namespace com.torrimex.rte {
                             !Manager.Environment.GetSpecialEngLogon()) // XCR-898 Added logon in REGULAR_LANG
                 Commands.addAsync(CommandType.GUI_SYSTEM_MODAL, null, 0, true, true);
 
-            return !valid;
+            return authenticated;
         }
 
         internal int EvaluateOpcode(int taskID, int opCode, IntPtr expVals, int size, ref IntPtr resVal)

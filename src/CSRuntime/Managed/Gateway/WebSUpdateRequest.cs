@@ -30,14 +30,13 @@ namespace com.torrimex.rte.gateway {
 
         internal override Object CreateRequestObject() {
 
-            Object readRequestObj = null;
-            readRequestObj = base.CreateRequestObject();
+            Object updateRequestObj = base.CreateRequestObject();
 
-            Object recordObj = record.CreateRecordObject(readRequestObj, false);
-            WebSRequestBase.SetRequestObjectMember(readRequestObj, readRequestObj.GetType(), "Record", recordObj, false);
-            recordObj = whereRecord.CreateRecordObject(readRequestObj, true);
-            WebSRequestBase.SetRequestObjectMember(readRequestObj, readRequestObj.GetType(), "Where", recordObj, false);
-            return readRequestObj;
+            Object recordObj = record.CreateRecordObject(updateRequestObj, false);
+            WebSRequestBase.SetRequestObjectMember(updateRequestObj, updateRequestObj.GetType(), "Record", recordObj, false);
+            recordObj = whereRecord.CreateRecordObject(updateRequestObj, true);
+            WebSRequestBase.SetRequestObjectMember(updateRequestObj, updateRequestObj.GetType(), "Where", recordObj, false);
+            return updateRequestObj;
         }
     }
 }

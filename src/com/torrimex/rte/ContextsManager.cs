@@ -112,7 +112,7 @@ namespace com.torrimex.rte
       RuntimeContext runtimeContext = GetRuntimeContext(contextID);
       if (runtimeContext != null && !runtimeContext.IsClosing && runtimeContext.IsFirstFormOpened) 
       {	
-        double oldForegroundCxtxId = _foregroundCtxId;
+        double oldForegroundCtxId = _foregroundCtxId;
         _foregroundCtxId = contextID;
 
         // when a context becomes active, we make a snapshot of how it's real controls should look like (WinForms widgets). 
@@ -159,7 +159,7 @@ namespace com.torrimex.rte
           }
         }
 
-        RTEmanager.CoreExecutor.RaiseContextSwitchEvents(_foregroundCtxId, oldForegroundCxtxId);
+        RTEmanager.CoreExecutor.RaiseContextSwitchEvents(_foregroundCtxId, oldForegroundCtxId);
       }      
     }
 

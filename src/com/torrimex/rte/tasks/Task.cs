@@ -267,8 +267,8 @@ namespace com.torrimex.rte.tasks
     }
 
 
-    /// <param name="parentFrom"></param>
-    internal void FillData(MgFormBase parentFrom)
+    /// <param name="parentForm"></param>
+    internal void FillData(MgFormBase parentForm)
     {
       XmlParser parser = Manager.GetCurrentRuntimeContext().Parser;
       fillAttributes();
@@ -280,7 +280,7 @@ namespace com.torrimex.rte.tasks
       }
 
 
-      while ((initInnerObjects(parser.getNextTag(), parentFrom))) { }
+      while ((initInnerObjects(parser.getNextTag(), parentForm))) { }
     }
 
 

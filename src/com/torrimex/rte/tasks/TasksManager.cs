@@ -110,12 +110,12 @@ namespace com.torrimex.rte.tasks
     /// <returns></returns>
     static internal List<string> GetKeysFromTasksCollection()
     {
-      List<string> kyes = null;
+      List<string> keys = null;
       lock (_tasksCollectionLock)
       {
-        kyes = new List<string>(_tasksCollection.Keys);
+        keys = new List<string>(_tasksCollection.Keys);
       }
-      return kyes;
+      return keys;
     }
 
     /// <summary>
@@ -191,10 +191,10 @@ namespace com.torrimex.rte.tasks
     internal Task fillData(long contextID, String xmlData, MgFormBase parentForm)
     {
       Task task = null;
-      XmlParser oldCtlPrsr = new XmlParser(xmlData);
-      ContextsManager.GetRuntimeContext(contextID).Parser = oldCtlPrsr;
+      XmlParser parser = new XmlParser(xmlData);
+      ContextsManager.GetRuntimeContext(contextID).Parser = parser;
 
-      while ((InitInnerObjects(oldCtlPrsr.getNextTag(), contextID, parentForm, ref task)))
+      while ((InitInnerObjects(parser.getNextTag(), contextID, parentForm, ref task)))
       {
         // body intentionally left empty
       }

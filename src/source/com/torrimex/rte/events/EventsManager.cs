@@ -70,8 +70,8 @@ namespace com.torrimex.rte.events
       if(im != null)
         ctrl.SaveImeParam(im);
 
-      char t = (text != null) ? text[0] : '\0';
-      RTEmanager.CoreExecutor.AddKeyboardEvent(ctxId, modifier, keyCode, isActChar, t, "", start, end, im == null ? 0 : im.Msg);
+      char chr = (text != null) ? text[0] : '\0';
+      RTEmanager.CoreExecutor.AddKeyboardEvent(ctxId, modifier, keyCode, isActChar, chr, "", start, end, im == null ? 0 : im.Msg);
     }
 
     public void addInternalEvent(MgControlBase ctrl, int eventCode, Priority priority)
