@@ -229,7 +229,7 @@ namespace com.torrimex.rte {
                 frm = rtCtx.LastFocusedTask != null ? rtCtx.LastFocusedTask.getTopMostForm() : rtCtx.FrameForm;
             }
 
-            int result = Commands.messageBox((GuiMgForm)frm, title, message, style);
+            int result = Commands.messageBox(frm, title, message, style);
 
             if (frm != null)
             {
@@ -541,7 +541,7 @@ namespace com.torrimex.rte {
                 if (ditIdx > 0)
                     ctrl = formToShowCtxMenu.getCtrl(ditIdx - 1);
 
-                Commands.ShowContextMenu((GuiMgControl)ctrl, (GuiMgForm)formToShowCtxMenu, left, top, line);
+                Commands.ShowContextMenu(ctrl, formToShowCtxMenu, left, top, line);
             }
         }
 
@@ -555,7 +555,7 @@ namespace com.torrimex.rte {
             else
                 item = Manager.MenuManager.WindowList.GetPrevious();
 
-            Commands.ActivateForm((GuiMgForm) item);
+            Commands.ActivateForm(item);
         }
 
         internal int GetWindowListCount() {
@@ -797,7 +797,7 @@ namespace com.torrimex.rte {
                 MgControlBase ctrl = task.getCtrl(ditIdx - 1);
                 if (ctrl != null && ctrl.isRichEditControl())
                 {
-                    hasIndent = Commands.getHasIndent((GuiMgControl) ctrl);
+                    hasIndent = Commands.getHasIndent(ctrl);
                     MgFormBase ctrlForm = ((MgControl)ctrl).getForm();
                     if (ctrlForm != null)
                     {
@@ -852,7 +852,7 @@ namespace com.torrimex.rte {
         private String GetSelectedIndices(int taskID, int ditIdx)
         {
             return Commands.getSelectedIndice(
-                (GuiMgControl)RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx-1)); 
+                RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx-1)); 
         }
 
         internal void EnterControl(int taskID, int ditIdx)
@@ -960,7 +960,7 @@ namespace com.torrimex.rte {
 
         internal void SetSuggestedValueOfChoiceCtrl(int taskID, int ditIdx, String suggestedValue)
         {
-            var ctrl = (GuiMgControl)RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx - 1);
+            var ctrl = RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx - 1);
             Commands.setSuggestedValue(ctrl, suggestedValue);
         }
 
@@ -1644,7 +1644,7 @@ namespace com.torrimex.rte {
         internal bool IsControlFocusable(int taskID, int ditIdx)
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
-            return Commands.canFocus((GuiMgControl)task.getCtrl(ditIdx - 1));
+            return Commands.canFocus(task.getCtrl(ditIdx - 1));
         }
 
         internal void PrintPreviewStart(double contextID, IntPtr ioPtr, Int32 copies, bool enablePDlg, UInt32 callerWindowTaskId)
@@ -1963,11 +1963,8 @@ namespace com.torrimex.rte {
         internal void InitMainProgramFormForParallelContext(int taskID)
         {
             Task task = RTEmanager.TasksManager.GetTaskByID(taskID);
-            var ctx = ContextsManager.GetRuntimeContext(task.ContextID);
             Task mainprogTask = (Task)RTEmanager.TasksManager.GetMainProgByCtlIdx(task.ContextID, task.getCtlIdx());
-            MgFormBase frame = mainprogTask.getForm();
-            MgForm mgFrame = (MgForm)frame;
-            mgFrame.InitGuiObjectsForMDIFrame();
+            ((MgForm)mainprogTask.getForm()).InitGuiObjectsForMDIFrame();
         }
 
         internal void CloseMainProgramFormForParallelContext(int taskID)
@@ -2122,7 +2119,7 @@ namespace com.torrimex.rte {
             if (menuEntry is MenuEntryEvent && ((MenuEntryEvent)menuEntry).DestinationContext != null)
                 destCtx = ((MenuEntryEvent)menuEntry).DestinationContext;
 
-            switch (((GuiMenuEntry) menuEntry).menuType())
+            switch (menuEntry.menuType())
             {
                 case GuiMenuEntry.MenuType.PROGRAM:
                     MenuEntryProgram menuEntryProgram = (MenuEntryProgram)menuEntry;
@@ -2162,7 +2159,7 @@ namespace com.torrimex.rte {
 
         private void SendChar(int taskID, int ditIdx, int line, char chr)
         {
-            GuiMgControl ctrl = (GuiMgControl) RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx - 1);
+            GuiMgControl ctrl = RTEmanager.TasksManager.GetTaskByID(taskID).getCtrl(ditIdx - 1);
             if (!ctrl.IsTableChild)
                 line = 0;
             Commands.postCharEvent(ctrl, line, chr);

@@ -161,7 +161,7 @@ namespace com.torrimex.rte
                 Commands.addAsync(CommandType.GET_FRAME_MENUS, FrameForm);
 
                 // reset the current choice to the original one
-                Property p = FrameForm.getProp((int)PropInterface.PROP_TYPE_CURRENT_CHOICE);
+                Property p = FrameForm.getProp(PropInterface.PROP_TYPE_CURRENT_CHOICE);
                 if (p != null)
                     p.RefreshDisplay(true, int.MinValue, false);
 

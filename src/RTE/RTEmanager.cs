@@ -137,7 +137,7 @@ namespace com.torrimex.rte
             Manager.Init(_environment.GetWindowsXPThemes(), (string)null);
             Manager.Environment = _environment;
             Manager.EventsManager = new EventsManager();
-            Manager.MGDataTable = (IMGDataTable)TasksManager;
+            Manager.MGDataTable = TasksManager;
             Manager.FlowMonitor = new FlowMonitorQueue();
 
             if (Manager.UtilImeJpn != null)
@@ -155,7 +155,7 @@ namespace com.torrimex.rte
 
 		internal static Task GetMainProgram(long contextID, int ctlIdx)
 		{
-            return (Task)(object)TasksManager.GetMainProgByCtlIdx(contextID, ctlIdx);
+            return (Task)TasksManager.GetMainProgByCtlIdx(contextID, ctlIdx);
 		}
 	}
 }

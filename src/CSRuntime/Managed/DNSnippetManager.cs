@@ -55,7 +55,7 @@ namespace com.torrimex.rte.dotnet {
             System.Reflection.MemberInfo memberInfo = null;
             System.Reflection.MethodInfo methodInfo = null;
             int assemblyHashCode;
-            int snippetObjectCollectionKey, index;
+            int snippetObjectCollectionKey;
             Array snippetObjectCollectionKeys = null;
 
             try {

@@ -65,7 +65,7 @@ namespace com.torrimex.rte.util
 
         internal static object UnMarshalIntPtrToObject(IntPtr rRoot, Type typeofManagedExpVal)
         {
-            return Marshal.PtrToStructure(new IntPtr((rRoot.ToInt64())), typeofManagedExpVal);
+            return Marshal.PtrToStructure(rRoot, typeofManagedExpVal);
         }
 
         internal static int SizeOf(Type type)

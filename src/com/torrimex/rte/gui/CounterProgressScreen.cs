@@ -78,7 +78,7 @@ namespace com.torrimex.rte.gui
       // Presentation layer is will use this property to decide if to block the main task, note that only progress screen and encryption are supported in this stage
       Commands.addAsync(CommandType.CREATE_GUI_MG_FORM, parentForm, this, ConcreteWindowType, title, false, false, task.IsBlockingBatch);
       Commands.addAsync(CommandType.SET_TEXT, this, 0, title, 0);
-      Commands.addAsync(CommandType.SET_WINDOW_BORDERS, this, 0, BorderType.DOUBLE);
+      Commands.addAsync(CommandType.SET_WINDOW_BORDERS, this, 0, BorderStyle);
       WindowPosition wPos = GetStartupPosition();
       Commands.addAsync(CommandType.SET_WINDOW_POSITION, this, 0, wPos);
       Commands.addAsync(CommandType.SET_SIZE, this, 0, -999999, -999999, uom2pix(Width, true), uom2pix(Height, false), false, false);
@@ -87,9 +87,7 @@ namespace com.torrimex.rte.gui
 
       // Create Icon property - MG-29540
       string iconFileName = _task.IconFileName != null ? RTEmanager.CoreExecutor.TranslateByMLS(_task.ContextID, _task.IconFileName) : "@Dalromex";
-      String strIconFileNameWithIndex = iconFileName;
-      strIconFileNameWithIndex = iconFileName;
-      Commands.addAsync(CommandType.SET_FORM_ICON, this, 0, strIconFileNameWithIndex, 0);
+      Commands.addAsync(CommandType.SET_FORM_ICON, this, 0, iconFileName, 0);
       MgControlBase ctrl = CtrlTab.getCtrl(0);
       Commands.addAsync(CommandType.CREATE_LABEL, this, ctrl, 0, 0, (List<string>)null, (List<GuiMgControl>)null, 0, false, true, 0, (Type)null, 0, null);
       Commands.addAsync(CommandType.SET_SIZE, ctrl, 0, uom2pix(LabelX, true), uom2pix(LabelY, false), uom2pix(LabelWidth, true), uom2pix(LabelHeight, false), false, false);

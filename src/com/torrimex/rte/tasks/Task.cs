@@ -53,7 +53,7 @@ namespace com.torrimex.rte.tasks
       TasksManager.DebugAssertNoCircularAncestors(taskID);
 
       int ancestorTaskID = RTEmanager.CoreExecutor.GetAncestorTaskID(ContextID, taskID, generation);
-      return (Task)RTEmanager.TasksManager.GetTaskByID(ancestorTaskID);
+      return RTEmanager.TasksManager.GetTaskByID(ancestorTaskID);
     }
 
     public override bool isAborting()

@@ -274,7 +274,7 @@ namespace com.torrimex.rte.tasks
       task.setTaskId(taskID.ToString());
 
       if (parentTaskID != 0)
-        task.StudioParentTask = (TaskBase)GetTaskByID(parentTaskID);
+        task.StudioParentTask = GetTaskByID(parentTaskID);
     }
 
 

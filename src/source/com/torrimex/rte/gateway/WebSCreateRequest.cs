@@ -38,7 +38,6 @@ namespace com.torrimex.rte.gateway
     {
       Object createRequest = base.CreateRequestObject();
 
-      Type createType = ClassType;
       Object record = this.record.CreateRecordObject(createRequest, false);
 
       SetRequestObjectMember(createRequest, createRequest.GetType(), "Record", record, false);
@@ -171,9 +170,7 @@ namespace com.torrimex.rte.gateway
     {
       Object readRequest = base.CreateRequestObject();
 
-      Type readType = ClassType;
-
-      SetRequestObjectMember(readRequest, readType, "Columns", columns.ToArray(), false);
+      SetRequestObjectMember(readRequest, ClassType, "Columns", columns.ToArray(), false);
 
       CreateRequestRangeObject(readRequest);
 
