@@ -4,7 +4,7 @@ using Xunit;
 
 namespace com.torrimex.rte.tests
 {
-    /// <summary>forms, frames, status bar, message box, progress screen and context switches (issue 4)</summary>
+    /// <summary>forms, frames, status bar, message box, progress screen and context switches</summary>
     public class FormTests
     {
         const string Main = "<xml><task id=\"1\" ctl=\"0\" main=\"Y\"><form window=\"{0}\" frame=\"Y\" title=\"App\" statusbar=\"2\"/></task></xml>";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace com.torrimex.rte.tests
 {
-    /// <summary>contexts and tasks (issue 3)</summary>
+    /// <summary>contexts and tasks</summary>
     public class TaskTests
     {
         const string Main = "<xml><task id=\"1\" ctl=\"0\" main=\"Y\"><form window=\"SDI_DOC\" frame=\"Y\" title=\"App\" statusbar=\"2\"/></task></xml>";
